@@ -1,0 +1,10 @@
+using System;
+
+namespace Game.Api.Model.PlayerSignIn
+{
+	[Serializable]
+	public class PlayerResponse
+	{
+		public int id;
+	}
+}

@@ -1,0 +1,31 @@
+namespace Game.Api.Model.PlayerSignIn
+{
+	public class VoteRanking
+	{
+		public int rank;
+
+		public int vote_num;
+
+		public int player_id;
+
+		public string player_name;
+
+		public int m_character_group_id;
+
+		public int save_index;
+
+		public int character_1_body_m_avatar_material_id;
+
+		public int character_1_face_m_avatar_material_id;
+
+		public int character_1_making_m_avatar_material_id;
+
+		public int selected_m_character_id;
+
+		public int background_m_avatar_material_id;
+
+		public int logo_m_avatar_material_id;
+
+		public int effect_m_avatar_material_id;
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using LitJson;
+using Game.Common.Api.Model;
+
+/// <summary>
+/// レビュー／レート報酬を受け取るAPI
+/// </summary>
+public class BELReviewRewardLogic : Game.Common.Api.BusinessEntities.BELGeneralAPILogic
+{
+	public int infoId;
+	
+	public override void SendAPIRequest ()
+	{
+		JsonData jsn = new JsonData ();
+
+		jsn ["infoId"] = infoId.ToString ();
+
+		string param = jsn.ToJson ();
+
+		SendAPIRequest<BELResponse> (Game.Common.Api.APIs.NEWS_REVIEW_REWARD, param);
+	}
+
+	public override void UpdateLocalDataAndCallDelegateFunction (object obj)
+	{
+	}
+}

@@ -1,0 +1,33 @@
+using LitJson;
+using Game.Common.Api;
+using Game.Common.Api.Model;
+using Game.Manager;
+using Game.Common.Scene;
+using Game.Common.Conversion;
+
+namespace Game.Common.Api.BusinessEntities
+{
+    public class BELMasterDataLogic : BELGeneralAPILogic
+    {
+        public BELMasterDataLogic() : base()
+        {
+        }
+
+        public override void SendAPIRequest()
+        {
+            JsonData parametersData = new JsonData();
+            string parameter = parametersData.ToJson();
+
+            this.SendAPIRequest<BELResponse>(APIs.UPDATE_MASTER_DATA, parameter);
+        }
+
+        public override void UpdateLocalDataAndCallDelegateFunction(object obj)
+        {
+            BELResponse res = obj as BELResponse;
+
+            MasterDataManager.SetData(res.MASTER_DATA);
+
+            functionDel(true, obj);
+        }
+    }
+}

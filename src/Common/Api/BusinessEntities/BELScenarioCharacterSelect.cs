@@ -1,0 +1,55 @@
+using Game.Common.Api.Model;
+using Game.Common.Data;
+using Game.Common.GlobalData;
+using Game.Scenario;
+using LitJson;
+
+namespace Game.Common.Api.BusinessEntities
+{
+
+	/// <summary>
+	/// キャラクター選択時 APIの中身
+	/// </summary>
+	public class BELScenarioCharacterSelect : BELGeneralAPILogic
+	{
+		public int checkPointKeyMaterialId = 0;
+		
+		public override void SendAPIRequest ()
+		{
+
+			JsonData jsn = new JsonData ();
+			
+			jsn ["m_character_id"] = PlayerSenceData.registerSelectedCharacter.character.id;
+			
+			string param = jsn.ToJson ();
+
+			SendAPIRequest<BELResponse> (APIs.SCENARIO_CHARACTER_SELECT, param);
+			
+		}
+		
+		public override void UpdateLocalDataAndCallDelegateFunction (object obj)
+		{
+
+			BELResponse belResponse = obj as BELResponse;
+
+
+			if (belResponse.UPDATE_INFO != null) {
+				PlayerDataSetter.SetPlayerCharacterGroupDictionary (belResponse.UPDATE_INFO.player_character_group_list);
+				PlayerDataSetter.SetPlayerCharacterDictionary (belResponse.UPDATE_INFO.player_character_list);
+				PlayerDataSetter.SetCurrentPlayerCharacterGroupProgress (belResponse.UPDATE_INFO.current_player_character_group_progress);
+				PlayerDataSetter.SetPlayerAlbumCGInfoDictionary (belResponse.UPDATE_INFO.player_album_cg_info_list);
+				PlayerDataSetter.SetPlayerAlbumScenarioInfoDictionary (belResponse.UPDATE_INFO.player_album_scenario_info_list);
+				Scene.SceneConstant.sceneContainer.header.SetAndRefreshPlayerName ();
+
+			}
+			
+			ScenarioDataMediator.GetData (belResponse);
+			
+			functionDel (true, obj);
+
+			
+		}
+
+		
+	}
+}

@@ -1,0 +1,11 @@
+using Game.Common.MasterEntities;
+
+namespace Game.Common.Api.Model
+{
+	public class BELShopItemBuyInfo
+	{
+		public int id;
+		public MItemShop itemShop;
+		public MItem item;
+	}
+}

@@ -1,0 +1,11 @@
+using Game.Common;
+using Game.Common.Constant;
+using Game.Common.Label;
+using UnityEngine;
+
+namespace Game.Common.View.AnimationConfiguration
+{
+    public class StackViewMoveAnimationConfiguration : StackViewAnimationConfiguration
+    {
+    }
+}

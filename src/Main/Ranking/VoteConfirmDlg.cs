@@ -1,0 +1,107 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Game.Common.Popup;
+using Game.Common.Api.Model;
+using Game.Common.Cache;
+using Game.Common.GlobalData;
+using Game.Common.Api.BusinessEntities;
+using Game.Common.MyAvatarImage;
+using Game.Main.Avatar;
+using obj = Game.Common.Cache.ObjectCache;
+using Game.Common.ConstDef;
+using Game.Api.Model.PlayerSignIn;
+using Game.Common.Cache;
+using Game.Util;
+using Game.Common.Data;
+using DG.Tweening;
+using UniExtensions;
+using Game.Common.Language;
+using Game.Common.View;
+using Game.Common.Module;
+using Game.Common.Factory;
+using Game.Common.Sound;
+using Game.App;
+using Game.Common.Scene;
+using Game.Common.Api.Route.AVAPIs;
+using Game.Common.Notification.ScheduleNotification;
+using Game.Common.Authentication;
+using Game.Api.Route.V3_3;
+
+namespace Game.Main.Ranking
+{
+    public class VoteConfirmDlg : MonoBehaviour {
+        public GameObject avatarContainer;
+        public Button voteConfirmBtn;
+        public Button closeBtn;
+        GameObject avatarImageGameObject;
+        private EntryPlayer entryPlayer;
+        public ConfirmClickDelegate confirmClicked;
+        public delegate void ConfirmClickDelegate(EntryPlayer entry);
+
+        void Start(){
+            voteConfirmBtn.onClick.AddListener (VoteConfirmClickHandler);
+            closeBtn.onClick.AddListener (CloseBtnClickHandler);
+        }
+
+        public void SetData(EntryPlayer entry){
+            entryPlayer = entry;
+            BELRankingAvatarImage rankingAvatarImage = new BELRankingAvatarImage ();
+            rankingAvatarImage.m_character_group_id = entryPlayer.m_character_group_id;
+            rankingAvatarImage.selected_m_character_id = entryPlayer.selected_m_character_id;
+            rankingAvatarImage.character_1_body_m_avatar_material_id = entryPlayer.character_1_body_m_avatar_material_id;
+            rankingAvatarImage.character_1_face_m_avatar_material_id = entryPlayer.character_1_face_m_avatar_material_id;
+            rankingAvatarImage.character_1_making_m_avatar_material_id = entryPlayer.character_1_making_m_avatar_material_id;
+            rankingAvatarImage.background_m_avatar_material_id = entryPlayer.background_m_avatar_material_id;
+            rankingAvatarImage.effect_m_avatar_material_id = entryPlayer.effect_m_avatar_material_id;
+            rankingAvatarImage.logo_m_avatar_material_id = entryPlayer.logo_m_avatar_material_id;
+            ShowAvatarImage (rankingAvatarImage); 
+        }
+        void ShowAvatarImage(BELRankingAvatarImage rankingAvatarImage){ 
+            string characterBody = AvatarCharacterData.GetImageName (rankingAvatarImage.selected_m_character_id, Game.Common.GlobalData.MasterData.GetMAvatarMaterialImage (rankingAvatarImage.character_1_body_m_avatar_material_id));
+            string characterFace = AvatarCharacterData.GetImageName (rankingAvatarImage.selected_m_character_id, Game.Common.GlobalData.MasterData.GetMAvatarMaterialImage (rankingAvatarImage.character_1_face_m_avatar_material_id));
+            string characterMaking = AvatarCharacterData.GetImageName (rankingAvatarImage.selected_m_character_id, Game.Common.GlobalData.MasterData.GetMAvatarMaterialImage (rankingAvatarImage.character_1_making_m_avatar_material_id));
+            string background;
+            if (rankingAvatarImage.background_m_avatar_material_id == 0) {
+                background = string.Empty;
+            } else {
+                background = Game.Common.GlobalData.MasterData.GetMAvatarMaterialImage (rankingAvatarImage.background_m_avatar_material_id) [0].image_resource_name;
+            }
+            string effect;
+            if (rankingAvatarImage.effect_m_avatar_material_id == 0) {
+                effect = string.Empty;
+            } else {
+                effect = Game.Common.GlobalData.MasterData.GetMAvatarMaterialImage (rankingAvatarImage.effect_m_avatar_material_id) [0].image_resource_name;
+            }
+            string logo;
+            if (rankingAvatarImage.logo_m_avatar_material_id == 0) {
+                logo = string.Empty;
+            } else {
+                logo = Game.Common.GlobalData.MasterData.GetMAvatarMaterialImage (rankingAvatarImage.logo_m_avatar_material_id) [0].image_resource_name;
+            }
+            AvatarData avatarData = new AvatarData (characterBody, characterFace, characterMaking, background, effect, logo);
+            avatarImageGameObject = AvatarImage.Create (avatarData, avatarContainer.transform);
+
+            avatarImageGameObject.transform.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
+			AvatarPhoto avatarPhoto = avatarImageGameObject.GetComponent<AvatarPhoto> ();
+			avatarPhoto.ShowAvatarBg (true);
+        }
+
+        private void VoteConfirmClickHandler(){
+            if (confirmClicked != null) {
+                SoundControll.getInstance ().CreateSound ("tap", null, null);
+                confirmClicked (entryPlayer);
+                Destroy (gameObject);
+            }
+        }
+
+        private void CloseBtnClickHandler(){
+            SoundControll.getInstance().CreateSound("cancel", null, null);
+            Destroy(gameObject);
+        }
+
+        void OnDestroy(){
+            voteConfirmBtn.onClick.RemoveListener (VoteConfirmClickHandler);
+            closeBtn.onClick.RemoveListener (CloseBtnClickHandler);
+        }
+    }
+}

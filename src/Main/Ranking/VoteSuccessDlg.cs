@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Game.Common.Popup;
+using Game.Common.Api.Model;
+using Game.Common.Cache;
+using Game.Common.GlobalData;
+using Game.Common.Api.BusinessEntities;
+using Game.Common.MyAvatarImage;
+using Game.Main.Avatar;
+using obj = Game.Common.Cache.ObjectCache;
+using Game.Common.ConstDef;
+using Game.Api.Model.PlayerSignIn;
+using Game.Common.Cache;
+using Game.Util;
+using Game.Common.Data;
+using DG.Tweening;
+using UniExtensions;
+using Game.Common.Language;
+using Game.Common.View;
+using Game.Common.Module;
+using Game.Common.Factory;
+using Game.Common.Sound;
+using Game.App;
+using Game.Common.Scene;
+using Game.Common.Api.Route.AVAPIs;
+using Game.Common.Notification.ScheduleNotification;
+using Game.Common.Authentication;
+using Game.Api.Route.V3_3;
+
+namespace Game.Main.Ranking
+{
+    public class VoteSuccessDlg : MonoBehaviour {
+        public Text getMoneyText;
+        public Button voteAginBtn;
+        public Button closeBtn;
+
+        void Start(){
+            voteAginBtn.onClick.AddListener (VoteAginBtnClickHandler);
+            closeBtn.onClick.AddListener (CloseBtnClickHandler);
+        }
+        public void SetData(int money,int count){
+         getMoneyText.text = string.Format(LanguageJP.RANKING_VOTERANKING_DOVOTE_SUCCEED,NumberFormat.NumberThreeSprite(money),count.ToString());
+        }
+        private void VoteAginBtnClickHandler(){
+            SoundControll.getInstance ().CreateSound ("tap", null, null);
+            Destroy (gameObject);
+        }
+        private void CloseBtnClickHandler(){
+            SoundControll.getInstance().CreateSound("tap", null, null);
+            Destroy(gameObject);
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RotationEffect : MonoBehaviour
+{
+    [SerializeField]
+    private float rotationTime;
+
+    private void Update()
+    {
+        iTween.RotateAdd(gameObject, iTween.Hash("z", 360, "time", rotationTime, "rooptype", "roop", "easeType", "linear"));
+    }
+}
