@@ -1,5 +1,4 @@
 using Game.Common.Api.Model;
-using Game.Common.Api.View;
 using Game.Common.ConstDef;
 using Game.Common.Data;
 using Game.Common.GlobalData;

@@ -1,6 +1,5 @@
 using Game.Common.Api.Model;
 using Game.Common.Data;
-using Game.Common.Events;
 using Game.Events.Avatar;
 using Game.Scenario;
 using LitJson;

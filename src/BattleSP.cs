@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game.Common.Delegate.DelegateConstant;
+using static Game.Common.Delegate.DelegateConstant;
 using Game.Util;
 using Game.Common.Data;
 using Game.Common.Scene;

@@ -1,4 +1,3 @@
-using Api.Models;
 using Game.Common.Api.Model;
 using Game.Common.Assetbundle;
 using Game.Common.Data;
@@ -7,7 +6,6 @@ using Game.Common.GlobalData;
 using Game.Common.Language;
 using Game.Common.Scene;
 using Game.Common.Sound;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -36,7 +36,7 @@ public class Env : Game.Common.Interface.IEnvValues
     /// <returns>string</returns>
     public string GetServerURL()
     {
-        return "http://203.0.113.10/api/kpi";
+        return System.Environment.GetEnvironmentVariable("GAME_KPI_URL") ?? Game.Common.Net.ServiceConfig.COMMON_SERVER_IP_ADDRESS + "/api/kpi";
     }
 
     /// <summary>

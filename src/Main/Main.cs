@@ -1,29 +1,23 @@
 using Game.Common.Api.Model;
-using Game.Common.Api.Model.PlayerSignIn;
-using Com.Callaren.ModuleTool.ResourceLoader;
 using Game.Main;
 using Game.Main.MyPage;
 using Game.Common.Loading;
 using UnityEngine;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Game.Api.Model;
 using Game.Common.Api.BusinessEntities;
 using System.Collections;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
-using ExitGames.Client.Photon;
 using Game.Common.Data;
 using Game.Common.Scene;
 using Game.Common.Assetbundle;
 using Game.Common.Api;
 using Game.Common.Module;
 using Game.Common.MasterEntities;
-using Game.Common.Entity;
 using Game.Common.Popup;
 using Game.Common.Sound;
 using Game.Common.Language;
-using Game.Api.Model.LotteryGacha;
 
 namespace Game.Main
 {

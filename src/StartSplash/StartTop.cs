@@ -3,7 +3,6 @@ using Game.Common.Language;
 using System.Collections;
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Data;
-using Game.Common.Html;
 using Game.Common.Popup;
 using Game.Common.Factory;
 using Game.Common.Scene;

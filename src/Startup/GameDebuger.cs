@@ -1,5 +1,4 @@
 using DG.Tweening;
-using FPSDisplay;
 using Game.Common.Data;
 using Game.Common.Scene;
 using Game.Common.Language;

@@ -6,7 +6,6 @@ using Game.Common.Api.BusinessEntities;
 using Game.Common.Api;
 using Game.Manager;
 using Game.Main;
-using Game.Main.MyPage.Root.DailyMission;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Util;

@@ -6,7 +6,6 @@ using Game.Common.Delegate;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
 using Game.Common.MasterEntities;
-using Game.CommonEvent;
 using Game.Events.Avatar;
 using Game.Util;
 using UnityEngine;

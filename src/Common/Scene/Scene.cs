@@ -22,6 +22,11 @@ namespace Game.Common.Scene
         public static GameObject tapEffectContainer;
         public static GameDebuger gameDebuger;
 	public static GameObject mask;
+
+        public enum Action { }
+        public enum SecondAction { }
+        public enum TopPageId { }
+        public enum TopSceneMenu { }
     }
 
     public class SceneController : MonoBehaviour

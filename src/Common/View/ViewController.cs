@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Game.Common;
-using Game.Common.Constant;
 using Game.Common.Factory;
 using Game.Common.Module;
 using DG.Tweening.Plugins.Options;

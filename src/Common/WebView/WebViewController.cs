@@ -4,7 +4,6 @@ using Game.Common.Api.Model;
 using Game.Common.Data;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
-using Game.Common.Label;
 using Game.Common.Language;
 using Game.Common.MasterEntities;
 using Game.Common.Popup;

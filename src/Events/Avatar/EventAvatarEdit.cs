@@ -5,21 +5,17 @@ using Game.Api.Model.PlayerSignIn;
 using Game.Common;
 using Game.Common.Api.Model;
 using Game.Common.Api.BusinessEntities;
-using Game.Common.Device;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
 using Game.Common.Language;
 using Game.Common.MyAvatarImage;
 using Game.Common.Popup;
-using Game.Common.Popup.PopupView;
 using Game.Common.Scene;
 using Game.Common.View;
 using Game.Main.Avatar;
-using Game.Main.Card.View;
 using Game.Util;
 using UnityEngine;
 using UnityEngine.UI;
-using Game.Util.PhotoClip;
 
 namespace Game.Events.Avatar
 {

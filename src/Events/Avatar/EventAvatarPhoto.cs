@@ -3,7 +3,6 @@ using Game.Common;
 using Game.Common.Api.Model;
 using Game.Common.MyAvatarImage;
 using Game.DownloadPlugin.Common.Download;
-using Game.Loading.Utils;
 using Game.Main.Avatar;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,13 +7,11 @@ using Game.Common.Data;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
 using Game.Common.Language;
-using Game.Common.Models;
 using Game.Common.Popup;
 using Game.Common.Scene;
 using Game.Common.Scroll;
 using Game.Main.Avatar;
 using Game.Util;
-using p31.rest;
 using UnityEngine;
 using UnityEngine.UI;
 

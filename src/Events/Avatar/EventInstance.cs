@@ -24,6 +24,14 @@ namespace Game.Events.Avatar
         public int currentEventId;
 
         private static EventInstance eventInstance;
+
+        //GetEventEffectStatusの値
+        public enum EventEffectStatusEnum
+        {
+            READY = 1,
+            IN_PROGRESS = 2,
+            AFTER = 3
+        }
         
         public EventInstance()
         {

@@ -17,7 +17,6 @@ using Game.Common.Api.BusinessEntities;
 using Game.Common.Factory;
 using Game.Common.Language;
 using Game.Common.View;
-using Game.Context.Command;
 using Game.Events.Avatar;
 
 namespace Game.Events.Battle

@@ -14,7 +14,6 @@ using Game.Main.Prologue;
 using Game.StartSplash;
 using UnityEngine;
 using UnityEngine.UI;
-using P31RestKit.SimpleJSON;
 using Game.Common.Delegate;
 using Game.Common.GlobalData;
 using Game.Scenario;

@@ -10,7 +10,6 @@ using Game.Common.ConstDef;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Scroll;
 using Game.Common.Api.Model;
-using Game.Common.Define;
 using Game.Main.Ranking;
 using Game.Common.MasterEntities;
 using Game.Common.GlobalData;

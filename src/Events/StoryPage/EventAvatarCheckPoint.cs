@@ -1,7 +1,6 @@
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Api.Model;
-using Game.Common.Api.Service;
 using Game.Common.Data;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
@@ -15,7 +14,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Collections;
-using Game.Network.Action.Envelope;
 
 namespace Game.Events.StoryPage
 {

@@ -9,7 +9,6 @@ using Game.Main.StoryPage;
 using System.Security.Policy;
 using Game.Common.MasterEntities;
 using Game.Common.Factory;
-using Assets.Script.Common.Util;
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Data;
 using Game.Api.Model.PlayerSignIn;

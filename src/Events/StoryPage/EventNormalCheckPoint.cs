@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Game.Main.StoryPage;
 using Game.Common.Data;
 using Game.Common.Api;
-using Game.Common.Api.Util;
 using Game.Common.Api.Model;
 using Game.Common.GlobalData;
 using Game.Common.Util;

@@ -1,4 +1,3 @@
-using Assets.Script.Common.Text;
 using Game.Common.Api;
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Data;
@@ -21,7 +20,6 @@ using System;
 using Game.Common.Module;
 using Game.Tutorial;
 using Game.Api.Model.PlayerSignIn;
-using Game.Post;
 
 namespace Game.Main.Album
 {

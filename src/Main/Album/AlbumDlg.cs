@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Game.Common.Scene;
 using Game.Common.MasterEntities;
-using Game.Common.Api.Enum;
 using Game.Common.Api.Model;
 using Game.Common.Language;
 using Game.Common.Assetbundle;

@@ -97,7 +97,7 @@ namespace Game.Main.Album
 			if (playerAlbumAvatarSave.m_character_group_id == 0)
 			{
 				EventCreateAvatarManager createAvatarManager = new EventCreateAvatarManager ();
-				AvatarPhoto avatarPhoto = createAvatarManager.CreateEventAvatar (playerAlbumAvatarSave, false, container.transform);
+				Game.Events.Avatar.EventAvatarPhoto avatarPhoto = createAvatarManager.CreateEventAvatar (playerAlbumAvatarSave, false, container.transform);
 				avatarPhoto.ShowAvatarBg (true);
 			}
 			else

@@ -11,16 +11,13 @@ using Game.Common.Api.Model.EnumType;
 using Game.Common.Data;
 using Game.Common.Scene;
 using Game.Common.Factory;
-using Game.Common.Initialize;
 using Game.Common.Language;
 using Game.Common.ConstDef;
 using Game.Common.GlobalData;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Popup;
 using Game.Common.Scroll;
-using Game.Common.Scene.SceneData;
 using Game.Api;
-using P31RestKit;
 using Game.Events.Jacekt;
 
 namespace Game.Main.Album

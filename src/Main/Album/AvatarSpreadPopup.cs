@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using P31RestKit;
 using Game.Api.Model.PlayerSignIn;
-using Game.Api.Model.Dict;
 using Game.Api;
 using Game.Common;
 using Game.Common.Scene;

@@ -2,32 +2,24 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using Game.Main.Album.Talk;
 using Game.Common;
 using Game.Common.Api.Model;
 using Game.Common.GlobalData;
 using Game.Common.MasterEntities;
-using Game.Common.Renderer;
 using Game.Common.Api.Model.EnumType;
 using Game.Common.Data;
 using Game.Common.Factory;
-using Game.Common.Asset;
 using Game.Common.Language;
 using Game.Common.Scene;
-using Game.Common.Initialize;
-using Game.Common.Scene.SceneData;
 using Game.Common.ConstDef;
 using Game.Common.Popup;
 using Game.Common.Delegate;
 using Game.Common.Scroll;
 using Game.Api;
 using Game.Api.Model.PlayerSignIn;
-using Game.Api.Model.Dict;
-using P31RestKit;
 using DG.Tweening;
 using Game.Scenario;
 using Utage;
-using Game.Main.Common;
 
 
 namespace Game.Main.Album

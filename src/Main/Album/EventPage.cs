@@ -7,13 +7,10 @@ namespace Game.Main.Album
     using Game.Common.Api.Model;
     using Game.Common.Debug;
     using Game.Common.GlobalData;
-    using Game.Common.MyHorizontalScrollGrid;
-    using Game.Common.MyHorizontalScrollGrid.MyScrollProvider;
     using Game.Common.PhotoMusicView;
     using Game.Common.Scroll;
     using Game.Common.Factory;
     using Game.Common.Scene;
-    using Game.Common.Main.MyHorizontalScrollGrid.MyScrollProvider;
 	using UnityEngine;
     using UnityEngine.UI;
 	using Game.Common.MasterEntities;

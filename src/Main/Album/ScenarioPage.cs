@@ -2,7 +2,6 @@ using Game.Common.Api.Model;
 using Game.Common.Delegate;
 using Game.Common.GlobalData;
 using Game.Common.Language;
-using Game.Common.Log;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
 using Game.Common.Scroll;
@@ -15,7 +14,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Common.Factory;
-using Game.Main.MyAvatar;
 
 namespace Game.Main.Album
 {
@@ -109,21 +107,21 @@ namespace Game.Main.Album
         public void TrunkCgClickHandler()
         {
             albumType = AlbumType.Trunk;
-            scenarioInfoList = BELLocalPlayerData.GetAlbumScenarioByType(albumType, characterId, isPlayerTrunk: true);
+            scenarioInfoList = BELLocalPlayerData.GetAlbumScenarioByType(albumType, characterId, includeLock: true);
             StartCoroutine(Init());
         }
 
         public void EventCgClickHandler()
         {
             albumType = AlbumType.Events;
-            scenarioInfoList = BELLocalPlayerData.GetAlbumScenarioByType(albumType, characterId, isPlayerTrunk: false);
+            scenarioInfoList = BELLocalPlayerData.GetAlbumScenarioByType(albumType, characterId, includeLock: false);
             StartCoroutine(Init());
         }
 
         public void GachaCgClickHandler()
         {
             albumType = AlbumType.Extra;
-            scenarioInfoList = BELLocalPlayerData.GetAlbumScenarioByType(albumType, characterId, isPlayerTrunk: false);
+            scenarioInfoList = BELLocalPlayerData.GetAlbumScenarioByType(albumType, characterId, includeLock: false);
             StartCoroutine(Init());
         }
 

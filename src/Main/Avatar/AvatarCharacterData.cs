@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Game.Main.MyAvatar;
 
 using Game.Common.MasterEntities;
-using Game.Common.Controllers;
 using Game.Common.Data;
 using Game.Common.Api;
 using Game.Common.Api.Model;
@@ -14,7 +12,6 @@ using Game.Common.GlobalData;
 using Game.Common.Language;
 using Game.Common.MyAvatarImage;
 using Game.Common.Sound;
-using Game.Common.API.Response;
 using Game.Api.Model.PlayerSignIn;
 
 namespace Game.Main.Avatar

@@ -8,7 +8,6 @@ using Game.Common;
 using Game.Common.Assetbundle;
 using Game.Common.Api.Model;
 using Game.Api.Model.PlayerSignIn;
-using Game.Api.Model.Item;
 using LitJson;
 
 namespace Game.Main.Avatar

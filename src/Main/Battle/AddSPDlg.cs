@@ -1,5 +1,6 @@
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Api.Model;
+using Game.Common.Data;
 using Game.Common.Assetbundle;
 using Game.Common.Factory;
 using Game.Common.GlobalData;

@@ -1,5 +1,4 @@
 using Game.Api.Model.PlayerSignIn;
-using Game.Common.ApplicationManager;
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Api.Model;
 using Game.Common.Assetbundle;
@@ -14,14 +13,11 @@ using Game.Common.Popup;
 using Game.Common.Scene;
 using Game.Common.Sound;
 using Game.Common.View;
-using Game.Hud.ImgPopubIcon.Scripts;
-using Game.Main.Training;
 using Game.Tutorial;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using EventSystemController;
 using UnityEngine.UI;
 
 namespace Game.Main.Battle

@@ -4,9 +4,7 @@ using Game.Common.Data;
 using Game.Common.GlobalData;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
-using Game.Plugins;
 using System.Collections.Generic;
-using UniExts;
 using UnityEngine;
 using UnityEngine.UI;
 

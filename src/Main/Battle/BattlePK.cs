@@ -1,5 +1,4 @@
 using Game.Common.Factory;
-using Game.Common.ResourceManagement;
 using Game.Common.Scene;
 using UnityEngine;
 

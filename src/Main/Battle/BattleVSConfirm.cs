@@ -12,7 +12,6 @@ using Game.Common.Sound;
 using Game.Common.View;
 using Game.Events.Avatar;
 using Game.Events.Battle;
-using Game.Main.Global;
 using Game.Tutorial;
 using Game.Util;
 using System;

@@ -1,6 +1,5 @@
 using Game.Common.Api.Model;
 using Game.Common.Assetbundle;
-using Game.Common.CommonData;
 using Game.Common.Sound;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -6,22 +6,14 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 
 using DG.Tweening;
-using Game.Common.NetWork;
 using Game.Common.Assetbundle;
-using Game.Common.Api.Command;
 using Game.Common.Data;
-using Game.Common.ApplicationData;
 using Game.Common.View;
 using Game.Common.Factory;
 using Game.Common.Scene;
 
-using Game.View.Game.Main.EventBanner.Script;
-using Game.Main.Battle.Mission;
-using Game.Main.QuestStart;
 using Game.Common.Sound;
-using Game.Main.MyRoom;
 using Game.Main.Shop;
-using Game.Main.Character.UI;
 
 namespace Game.Main.Battle
 {

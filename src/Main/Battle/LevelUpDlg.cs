@@ -7,11 +7,8 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 
 using DG.Tweening;
-using Game.Common.NetWork;
 using Game.Common.Assetbundle;
-using Game.Common.Api.Command;
 using Game.Common.Data;
-using Game.Common.ApplicationData;
 using Game.Common.View;
 using Game.Common.Factory;
 using Game.Common.Scene;

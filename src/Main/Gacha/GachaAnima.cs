@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using Game.Common.GlobalData;
 using Game.Common.View;
-using Game.Common.ApplicationData;
 using Game.Common.Factory;
 using Game.Common.Data;
 using Game.Common.Language;
@@ -11,11 +10,9 @@ using Game.Util;
 using Game.Common.Scene;
 using Game.Common.Assetbundle;
 using Game.Api.Model.PlayerSignIn;
-using Game.Common.Dialog;
 using UnityEngine.UI;
 using Game.Common.Sound;
 using Game.Main.Menu;
-using Game.Main.DailyBonus;
 
 namespace Game.Main.Gacha
 {

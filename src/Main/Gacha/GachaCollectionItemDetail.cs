@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Common.GlobalData;
 using Game.Common.View;
-using Game.Common.ApplicationData;
 using Game.Common.Factory;
 using Game.Common.Data;
 using Game.Common.Language;

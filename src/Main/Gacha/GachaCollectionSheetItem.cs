@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Game.Common.GlobalData;
-using Game.Common.ApplicationData;
 using Game.Common.Factory;
 using Game.Common.Data;
 using Game.Common.Api.Model;

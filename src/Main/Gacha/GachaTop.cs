@@ -8,7 +8,6 @@ using Game.Common.Assetbundle;
 using Game.Common.Data;
 using Game.Common.Factory;
 using Game.Common.Language;
-using Game.Common.Log;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
 using Game.Common.Sound;
@@ -16,12 +15,9 @@ using Game.Common.View;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Common.Scroll;
-using Game.Common.PowerTip;
 using Game.Util;
 using Game.Common.GlobalData;
 using Game.Tutorial;
-using Game.Common.Asset;
-using Game.Common.View.WebView;
 
 namespace Game.Main.Gacha
 {

@@ -1,4 +1,3 @@
-using Game.Api.Model.Player;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Api.Model;
 using Game.Common.ConstDef;

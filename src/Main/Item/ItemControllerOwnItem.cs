@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Common.Event;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Game.Common.Scene;
-using Game.Common.Event.EventCaller;
-using Game.Api.Model.Player;
-using Game.Common.Message;
 using Game.Common.Data;
 using Game.Common.Api.Model;
 using Game.Common.Assetbundle;

@@ -5,20 +5,16 @@ using Game.Common.Api.Model;
 using Game.Common.Data;
 using Game.Common.Api.BusinessEntities;
 using Game.Common.Factory;
-using Game.Api.Model.CheckPoint;
-using Game.Main.CheckPoint;
 using Game.Main.StoryPage;
 using Game.Common.Scene;
 using Game.Common.Delegate;
 using Game.Util;
 using Game.Common.MasterEntities;
-using Game.Api.Model.WS0055;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.GlobalData;
 using Game.Common.Assetbundle;
 using Game.Common.Language;
 using Game.Common.Sound;
-using Game.Common.Api.Model.WS0180;
 using Game.Common.Popup;
 
 namespace Game.Main.Item

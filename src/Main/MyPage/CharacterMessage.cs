@@ -1,20 +1,15 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Api.Model.PlayerSignIn;
-using Game.Api.Model.UserSignIn;
 using Game.Common.Data;
 using Game.Common.View;
 using Game.Util;
 using Game.Common.MyAvatarImage;
 using Game.Common.Assetbundle;
-using Game.Common.LimitTime;
-using Game.Common.TouchIndicator;
 using Game.Common.ConstDef;
 using System;
 using Game.Common.GlobalData;
 using Game.Common.Language;
-using MiniJSON;
-using Game.Techniques;
 
 namespace Game.Main.MyPage
 {

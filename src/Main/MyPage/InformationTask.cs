@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Data;
+using Game.Common.ConstDef;
 using Game.Common.Scroll;
 using Game.Common.Factory;
 using System;

@@ -3,7 +3,6 @@ using Game.Common.ConstDef;
 using UnityEngine.UI;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Factory;
-using Game.Api.Model.UserSignIn;
 using Game.Common.MyAvatarImage;
 using Game.Common.Assetbundle;
 

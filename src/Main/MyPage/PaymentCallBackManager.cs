@@ -1,13 +1,13 @@
 using Debuger = Game.Common.Debug.Debuger;
 using Game.Common.GlobalData;
 using Game.Common.Api.Model;
+using Game.Common.Data;
 using Game.Common.Scene;
 using Game.Common.Payment;
 using Game.Common.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using Game.Common.Adjust;
 using Game.Manager;
 
 namespace Game.Main.MyPage
@@ -38,7 +38,7 @@ namespace Game.Main.MyPage
                     PlayerDataSetter.SetPlayer(result.UPDATE_INFO.player);
                     SceneConstant.sceneContainer.header.SetCoinNum(result.UPDATE_INFO.player.coin + result.UPDATE_INFO.player.free_coin);
                     KPISend(productModel);
-                    KPICustomManager.GetInstance().pay(revenue, productModel.price.ToString());
+                    Game.Common.KPI.KPIManager.GetInstance().pay(revenue, productModel.price.ToString());
                 }
                 else if (result.API_INFO.receipt_status == 2)
                 {

@@ -1,4 +1,3 @@
-using Api.Models;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Api.Model;
 using Game.Common.Assetbundle;
@@ -8,7 +7,6 @@ using Game.Common.Language;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
 using Game.Common.Sound;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 namespace Game.Main.Present

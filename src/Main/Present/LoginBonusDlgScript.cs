@@ -1,4 +1,3 @@
-using Api.Models;
 using DG;
 using DG.Tweening;
 using Game.Api.Model.PlayerSignIn;
@@ -10,7 +9,6 @@ using Game.Common.GlobalData;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
 using Game.Common.Sound;
-using P31RestKit;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Api.Models;
 using DG.Tweening;
 using Game.Common.Api.Model;
 using Game.Common.Assetbundle;
@@ -6,7 +5,6 @@ using Game.Common.GlobalData;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
 using Game.Common.Sound;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

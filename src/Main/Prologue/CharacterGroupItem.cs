@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Common.MasterEntities;
 using UnityEngine.UI;
 using Game.Util;
-using Game.Common.Module.TouchEffect;
 using Game.Common.Assetbundle;
 using Game.Common.Sound;
 

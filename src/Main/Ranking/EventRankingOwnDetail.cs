@@ -1,6 +1,5 @@
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Api.Model;
-using Game.Common.Api.Service;
 using Game.Common.MasterEntities;
 using Game.Common.Data;
 using Game.Common.Factory;
@@ -8,7 +7,6 @@ using Game.Common.Language;
 using Game.Common.Scene;
 using Game.Events.Avatar;
 using Game.Main.Avatar;
-using Game.Network.Action.Envelope;
 using Game.Util;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,16 +1,12 @@
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Api.Model;
-using Game.Common.CommonObject;
-using Game.Common.Api.Service;
 using Game.Common.Data;
-using Game.Common.Define;
 using Game.Common.Factory;
 using Game.Common.Language;
 using Game.Common.MasterEntities;
 using Game.Common.Scene;
 using Game.Main.Avatar;
 using Game.Main.StoryPage;
-using Game.Network.Action.Envelope;
 using Game.Util;
 using UnityEngine;
 using UnityEngine.UI;

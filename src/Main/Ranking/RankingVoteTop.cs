@@ -15,18 +15,12 @@ using Game.Util;
 using System;
 using Game.Common.Data;
 using DG.Tweening;
-using UniExtensions;
 using Game.Common.Language;
 using Game.Common.View;
 using Game.Common.Module;
 using Game.Common.Factory;
 using Game.Common.Sound;
-using Game.App;
 using Game.Common.Scene;
-using Game.Common.Api.Route.AVAPIs;
-using Game.Common.Notification.ScheduleNotification;
-using Game.Common.Authentication;
-using Game.Api.Route.V3_3;
 
 namespace Game.Main.Ranking
 {

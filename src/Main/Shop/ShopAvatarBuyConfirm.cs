@@ -10,7 +10,6 @@ using Game.Common.Scene;
 using Game.Util;
 using Game.Common.Sound;
 using Game.Common.Assetbundle;
-using Game.Common.State;
 
 namespace Game.Main.Shop
 {

@@ -8,7 +8,6 @@ using Game.Common.Language;
 using Game.Common.GlobalData;
 using Game.Common.Factory;
 using Game.Common.Scene;
-using Game.Common.Scene.Resource;
 using Game.Util;
 using Game.Main.Gacha;
 using Game.Common.Sound;

@@ -11,11 +11,9 @@ using Game.Common.Factory;
 using Game.Common.GlobalData;
 using Game.Common.Scene;
 using Game.Common.Assetbundle;
-using Game.Common.Scene.Resource;
 using Game.Common.Popup;
 using Game.Main.StoryPage;
 using Game.Main.Album;
-using Game.Main.Dialog.ItemExchange;
 using Game.Util;
 using Game.Common.Sound;
 

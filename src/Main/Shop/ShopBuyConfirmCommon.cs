@@ -9,7 +9,6 @@ using Game.Common.Factory;
 using Game.Main.Item;
 using Game.Common.Scene;
 using Game.Util;
-using Game.Common.State;
 using Game.Common.Sound;
 using Game.Common.Assetbundle;
 

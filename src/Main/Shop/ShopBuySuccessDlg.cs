@@ -12,7 +12,6 @@ using Game.Main.Item;
 using Game.Main.StoryPage;
 using Game.Main.Album;
 using Game.Util;
-using Game.Common.State;
 using Game.Common.Sound;
 
 namespace Game.Main.Shop

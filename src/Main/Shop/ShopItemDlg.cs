@@ -7,6 +7,7 @@ namespace Game.Main.Shop
 	using Common.Sound;
 	using DG.Tweening;
 	using Game.Api.Model;
+	using PlayerSignIn = Game.Api.Model.PlayerSignIn;
 	using Game.Common.Factory;
 	using UnityEngine;
 	using UnityEngine.UI;

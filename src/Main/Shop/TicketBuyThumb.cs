@@ -15,6 +15,7 @@ namespace Game.Main.Shop
 	using Common.Scene;
 	using Common.Sound;
 	using Game.Common.Data;
+	using Common.GlobalData;
 
 	public class TicketBuyThumb : ItemBuyThumbCommon
 	{

@@ -6,7 +6,6 @@ namespace Game.Main.StoryPage {
 	using UnityEngine.Events;
 	using Common.Api.Model;
 	using Common.Assetbundle;
-	using Common.Common;
 	using Common.Data;
 	using Common.GlobalData;
 	using Common.Popup;

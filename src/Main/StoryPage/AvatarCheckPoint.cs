@@ -6,14 +6,12 @@ namespace Game.Main.StoryPage {
 	using Common.Scene;
 	using Common.Assetbundle;
 	using UnityEngine.UI;
-	using Common.Common;
 	using Common.MasterEntities;
 	using Common.GlobalData;
 	using Api.Model.PlayerSignIn;
 	using Common.Data;
 	using Api.Model;
-	using Common.Download;
-	using Scenario.ScenarioData;
+	using static Scenario.ScenarioData;
 	using Tutorial;
 	using Common.Sound;
 	using Events.Avatar;

@@ -1,7 +1,6 @@
 namespace Game.Main.StoryPage {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Common.Common;
 	using Common.Assetbundle;
 	using Common.MasterEntities;
 	using Common.Factory;

@@ -6,7 +6,6 @@ namespace Game.Main.StoryPage {
 	using Common.Scene;
 	using Common.Data;
 	using Common.Factory;
-	using Common.Common;
 	using Api.Model.PlayerSignIn;
 	using Common.Api.Model;
 

@@ -13,12 +13,12 @@ using Game.Common.MasterEntities;
 using Game.Common.GlobalData;
 using Game.Common.Sound;
 using Game.Common.Assetbundle;
-using Game.Scenario.ScenarioData;
 using Game.Main.Item;
 using Game.Main.Battle;
 
 namespace Game.Main.StoryPage 
 {
+    using static Game.Scenario.ScenarioData;
     public class FanCheckPoint : MonoBehaviour
     {
 

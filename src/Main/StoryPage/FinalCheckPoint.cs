@@ -2,7 +2,6 @@ namespace Game.Main.StoryPage {
 
     using Common.Assetbundle;
     using Battle;
-    using Character;
     using Common.Api.Model;
     using Common.Data;
     using Common.GlobalData;
@@ -13,17 +12,12 @@ namespace Game.Main.StoryPage {
 	using Game.Common.Factory;
 	using Item;
 	using Scenario;
-	using UI.Grid.Inherited;
-	using UI.Loop.Scroll;
-	using UI.SelectPlayerStatusCarousel;
     using UnityEngine;
     using UnityEngine.UI;
 	using System.Collections;
 	using Common.Api.BusinessEntities;
-	using Mission;
 	using Util;
 	using System.Collections.Generic;
-    using UI.SelectPlayerStatusCarousel.Inherited;
     using Common.MasterEntities;
 
     public class FinalCheckPoint : MonoBehaviour {

@@ -2,16 +2,9 @@ namespace Game.Main.StoryPage {
     using Common.Api;
     using Common.Data;
     using Common.Scene;
-    using Common.Api.Http;
     using Common.Api.Model;
-    using Common.Api.Model.Request;
-    using Common.Api.Model.Response;
-    using Common.Api.Requester.Remote;
     using Common.Popup;
-    using DataSaver;
-    using Game.Common.Api.Model.Response.Inherited;
     using Common.Api.BusinessEntities;
-    using UI.PopupDialog.Inherited;
     using Util;
 
     public class FreeTicketNum {

@@ -1,6 +1,5 @@
 namespace Game.Main.StoryPage {
     using Common.Language;
-	using Common.Repository;
 	using Scenario;
 	using UnityEngine;
     using UnityEngine.UI;

@@ -6,7 +6,6 @@ namespace Game.Main.StoryPage {
     using UnityEngine.UI;
     using System.Collections;
 
-    using Common.Scene.BackKey;
 
 
     public class ScenarioEndPage : MonoBehaviour,IPointerClickHandler {

@@ -4,7 +4,6 @@ namespace Game.Main.StoryPage {
 	using Common.Assetbundle;
 	using Common.GlobalData;
 	using Common.Sound;
-	using UI.Grid.Inherited;
     using UnityEngine;
     using UnityEngine.UI;
 	using Util;

@@ -1,10 +1,7 @@
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.Api.Model;
-using Game.Common.Api.RequestEntities;
-using Game.Common.Api.ResponseEntities;
+using Game.Common.Api.BusinessEntities;
 using Game.Common.Assetbundle;
-using Game.Common.BusinessEntities;
-using Game.Common.Callback;
 using Game.Common.Data;
 using Game.Common.Factory;
 using Game.Common.GlobalData;
@@ -14,7 +11,6 @@ using Game.Common.Popup;
 using Game.Common.Scene;
 using Game.Common.Sound;
 using Game.Main.Gacha;
-using Game.Port;
 using UnityEngine;
 using UnityEngine.UI;
 

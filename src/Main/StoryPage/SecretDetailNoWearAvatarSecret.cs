@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Api.Model.PlayerSignIn;
-using Game.Common.Callback;
 using Game.Common.Data;
 using Game.Common.GlobalData;
 using Game.Common.Language;
@@ -13,12 +12,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Game.Common.Factory;
 using Game.Common.Scene;
-using Game.Common.Api.RequestEntities;
-using Game.Common.Api.ResponseEntities;
 using Game.Common.Api.Model;
-using Game.Common.BusinessEntities;
 using Game.Main.Gacha;
-using Game.Port;
 
 namespace Game.Main.StoryPage
 {

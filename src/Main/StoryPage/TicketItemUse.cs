@@ -7,7 +7,6 @@ using Game.Api.Model.PlayerSignIn;
 using Game.Common.GlobalData;
 using Game.Common.Data;
 using Game.Common.Api.BusinessEntities;
-using Game.Common.Api.BusinessEntities.Define;
 using Game.Common.Language;
 
 namespace Game.Main.StoryPage{

@@ -2,7 +2,6 @@ namespace Game.Main.StoryPoint {
 	using System.Collections.Generic;
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Common.Common;
 	using Common.Factory;
 	using Common.Scene;
 	using Common.Language;

@@ -3,6 +3,7 @@ using Game.Api.Model;
 using Game.Api.Model.PlayerSignIn;
 using Game.Common.MasterEntities;
 using Game.Common.GlobalData;
+using Game.Common.Api.Model;
 
 namespace Game.Api.Model.PlayerSignIn
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Api.Model.PlayerCharacterGroupSelect;
 
 namespace Game.Api.Model.PlayerSignIn
 {

@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using Game.Api.Model.Card;
-using Game.Api.Model.CharacterGacha;
-using Game.Api.Model.PlayerCharacterGroupSelect;
-using Game.Api.Model.Ranking;
 using Game.Common.Api.Model;
 
 namespace Game.Api.Model.PlayerSignIn

@@ -7,7 +7,7 @@ namespace Game.Common.Api.BusinessEntities
 
     public class BELCoinChargeVerifyLogic : BELGeneralAPILogic
     {
-        public SDKTool.Payment.PaymentModel payment;
+        public Game.Common.Payment.PaymentModel payment;
 
         public override void SendAPIRequest()
         {

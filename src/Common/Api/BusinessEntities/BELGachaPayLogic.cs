@@ -1,6 +1,5 @@
 using LitJson;
 using DG.Tweening;
-using Game.Common.Conversion;
 using Game.Common.Api;
 using Game.Common.Api.Model;
 using Game.Common.Data;

@@ -16,9 +16,7 @@ using Game.Common.Language;
 using Game.Common.Loading;
 using Game.Common.GlobalData;
 using Game.Common.Sound;
-using Character;
 using Game.DownloadPlugin.Download.Manager;
-using Device;
 using Game.Common.ConstDef;
 
 namespace Game.Common.Api.BusinessEntities

@@ -1,5 +1,4 @@
 using LitJson;
-using Game.Common.Conversion;
 using Game.Common.Api;
 using Game.Common.Api.Model;
 using Game.Common.Data;

@@ -3,7 +3,6 @@ using Game.Common.Api;
 using Game.Common.Api.Model;
 using Game.Manager;
 using Game.Common.Scene;
-using Game.Common.Conversion;
 
 namespace Game.Common.Api.BusinessEntities
 {

@@ -2,7 +2,6 @@ using System;
 
 using LitJson;
 using Game.Api.Model.PlayerSignIn;
-using Game.Common.Conversion;
 using Game.Common.Api;
 using Game.Common.Api.Model;
 using Game.Common.Data;
@@ -11,7 +10,6 @@ using Game.Manager;
 using Game.Util;
 using Game.Common.GlobalData;
 using Game.Common.ConstDef;
-using Device;
 using UnityEngine;
 
 namespace Game.Common.Api.BusinessEntities
@@ -49,7 +47,7 @@ namespace Game.Common.Api.BusinessEntities
             
             GameConstant.IS_DEBUGPLAYER = System.Convert.ToBoolean( (obj as PlayerSignInResponse).UPDATE_INFO.player.debug_player );
             
-            KPICustomManager.GetInstance().login();
+            Game.Common.KPI.KPIManager.GetInstance().login();
 
             PlayerSenceData.arataCloseFlagTime = res.SYSTEM_INFO.m_parameter.ARATA_CLOSE_FLAG_TIME_DAY;
             

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LitJson;
-using Game.Common.Conversion;
 using Game.Common.Api;
 using Game.Common.Api.Model;
 using Game.Common.Data;

@@ -1,5 +1,4 @@
 using LitJson;
-using Game.Common.Conversion;
 using Game.Common.Api;
 using Game.Common.Api.Model;
 using Game.Common.Net;
@@ -8,7 +7,6 @@ using Game.Common.Popup;
 using Game.Common.Delegate;
 using Game.Common.Language;
 using Game.Common.Scene;
-using chr = Character;
 
 namespace Game.Common.Api.BusinessEntities
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Common.PhotoMusicView;
-using Game.Common.Api.Model.Combine;
 
 namespace Game.Common.Api.Model
 {

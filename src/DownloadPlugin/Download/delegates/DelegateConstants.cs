@@ -1,7 +1,4 @@
-using Csv;
-using Debuger;
 using UnityEngine;
-using Game.DownloadPlugin.Common.Download.Bundle;
 using Game.DownloadPlugin.Common.Download;
 namespace Game.DownloadPlugin.Download.delegates
 {

@@ -6,7 +6,11 @@ namespace Game.Main.StoryPage {
 
 
 
-    public class MissionClearAnima : MonoBehaviour {
+    public class MissionClearAnim : MonoBehaviour {
+        public delegate void CloseHandlerDelegate();
+
+        public CloseHandlerDelegate closeHandler;
+
         public Image horizontalImage;
         public Image missionImage;
 
@@ -35,6 +39,9 @@ namespace Game.Main.StoryPage {
 
 
         void DestroyGameObject() {
+            if (closeHandler != null) {
+                closeHandler();
+            }
             UnityEngine.Object.Destroy(this.gameObject);
         }
     }

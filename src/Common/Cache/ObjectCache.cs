@@ -1,0 +1,6 @@
+namespace Game.Common.Cache
+{
+    public class ObjectCache
+    {
+    }
+}

@@ -1,0 +1,2 @@
+// Files outside Game.Common name this namespace as GlobalData (GlobalData.MasterData, GlobalData.RarityType...).
+global using GlobalData = Game.Common.GlobalData;

@@ -1,0 +1,9 @@
+namespace Game.Common.GlobalData
+{
+    public enum RankingDataType
+    {
+        MonthlyRankingData,
+        TotalRankingData,
+        VoteRankingData
+    }
+}

@@ -1,0 +1,33 @@
+using Game.Common.Factory;
+using Game.Common.Scene;
+using UnityEngine;
+
+namespace Game.Common.Loading
+{
+    /// <summary>
+    /// 通信中の小さいローディング
+    /// </summary>
+    public class ShortLoadingManager
+    {
+        private const string PATH = "Game/Common/Prefab/ShortLoading";
+
+        private static GameObject loadingUI;
+
+        public static void Create()
+        {
+            if (loadingUI == null)
+            {
+                loadingUI = GameObjectFactory.Create(PATH, SceneConstant.UIContainer.transform);
+            }
+        }
+
+        public static void Dispose()
+        {
+            if (loadingUI != null)
+            {
+                Object.Destroy(loadingUI);
+            }
+            loadingUI = null;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Common.MasterEntities
+{
+    public class MCheckPoint
+    {
+        public int id;
+    }
+}

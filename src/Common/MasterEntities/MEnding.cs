@@ -1,0 +1,8 @@
+namespace Game.Common.MasterEntities
+{
+    public class MEnding
+    {
+        public int id;
+        public string title;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Common.MasterEntities
+{
+    public class MEventCheckPoint
+    {
+        public int id;
+    }
+}

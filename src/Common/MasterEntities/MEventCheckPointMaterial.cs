@@ -1,0 +1,7 @@
+namespace Game.Common.MasterEntities
+{
+    public class MEventCheckPointMaterial
+    {
+        public int id;
+    }
+}

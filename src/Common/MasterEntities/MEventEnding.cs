@@ -1,0 +1,12 @@
+namespace Game.Common.MasterEntities
+{
+    public class MEventEnding
+    {
+        public int id;
+        public int m_event_id;
+        public int m_event_character_id;
+        public int ending_type;
+        public int chapter_index;
+        public string title;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Common.MasterEntities
+{
+    public class MLoadingDescription
+    {
+        public int id;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game.Common.MasterEntities
+{
+    public class MNgWordClient
+    {
+        public int id;
+        public string word;
+    }
+}

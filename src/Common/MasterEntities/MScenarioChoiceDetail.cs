@@ -1,0 +1,8 @@
+namespace Game.Common.MasterEntities
+{
+    public class MScenarioChoiceDetail
+    {
+        public int id;
+        public int m_scenario_choice_id;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Common.MasterEntities
+{
+    public class MSound
+    {
+        public int id;
+    }
+}

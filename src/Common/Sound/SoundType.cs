@@ -1,0 +1,9 @@
+namespace Game.Common.Sound
+{
+    public enum SoundType
+    {
+        BGM,
+        SE,
+        VOICE
+    }
+}

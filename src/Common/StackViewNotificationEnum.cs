@@ -1,0 +1,12 @@
+namespace Game.Common
+{
+    public enum StackViewNotificationEnum
+    {
+        OnMoveOutStartHandler,
+        OnMoveInStartHandler,
+        OnMoveOutCompleteHandler,
+        OnMoveInCompleteHandler,
+        OnFadeOutCompleteHandler,
+        OnFadeInCompleteHandler
+    }
+}

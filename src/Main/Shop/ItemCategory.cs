@@ -1,0 +1,7 @@
+namespace Game.Main.Shop
+{
+    public enum ItemCategory
+    {
+        SongTicket = 3
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game.Main.Shop
+{
+    public enum ItemShopSubCategory
+    {
+        Normal = 0,
+        LimitedItem = 1
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for Unity's UnityEngine.UI.Shadow and Mask: they keep their settings (nothing is drawn).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Shadow : UIBehaviour
+    {
+        public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
+    }
+
+    public class Mask : UIBehaviour
+    {
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for Unity's UnityEngine.UI.ToggleGroup: at most one of its toggles is on.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ToggleGroup : UIBehaviour
+    {
+        private readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+        public bool allowSwitchOff { get; set; }
+
+        public void RegisterToggle(Toggle toggle)
+        {
+            if (!m_Toggles.Contains(toggle))
+            {
+                m_Toggles.Add(toggle);
+            }
+        }
+
+        public void UnregisterToggle(Toggle toggle)
+        {
+            m_Toggles.Remove(toggle);
+        }
+
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in m_Toggles.ToArray())
+            {
+                if (other != toggle)
+                {
+                    other.isOn = false;
+                }
+            }
+        }
+
+        public IEnumerable<Toggle> ActiveToggles()
+        {
+            return m_Toggles.FindAll(t => t.isOn);
+        }
+    }
+}
