@@ -14,10 +14,13 @@ namespace Game.Common.View
         {
             float duration = stackViewAnimationConfiguration.Duration;
 
-            CanvasGroup group = SceneConstant.sceneContainer.gameObject.GetComponent<CanvasGroup>();
-            if (moveOutStackView == null && group != null)
+            if (moveOutStackView == null)
             {
-                Destroy(group);
+                CanvasGroup group = SceneConstant.sceneContainer.gameObject.GetComponent<CanvasGroup>();
+                if (group != null)
+                {
+                    Destroy(group);
+                }
             }
 
             if (stackViewAnimationConfiguration is StackViewMoveAnimationConfiguration)
