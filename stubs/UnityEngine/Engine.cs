@@ -506,6 +506,14 @@ namespace UnityEngine
                     }
                 }
                 load.operation.Complete();
+                // As in Unity, what waits on the load goes on as it completes, before the new scene's Start.
+                foreach (Coroutine co in coroutines.ToArray())
+                {
+                    if (!co.done && co.waitFor == load.operation && !co.owner.destroyed)
+                    {
+                        Step(co);
+                    }
+                }
             }
         }
 

@@ -197,9 +197,10 @@ namespace UnityEngine
                         }
                         else if (typeof(Component).IsAssignableFrom(ft))
                         {
-                            if (CanAdd(ft))
+                            Type kind = Concrete(ft);
+                            if (kind != null)
                             {
-                                f.SetValue(c, CreatePart(c.gameObject, partName).GetComponent(ft));
+                                f.SetValue(c, CreatePart(c.gameObject, partName).GetComponent(kind));
                             }
                         }
                         else if (IsSerializable(ft))
@@ -213,6 +214,16 @@ namespace UnityEngine
             {
                 filling.Remove(type);
             }
+        }
+
+        // The component type a part of this field's type gets: the type itself, or for an abstract one
+        // (e.g. HorizontalOrVerticalLayoutGroup) its first concrete kind by name.
+        private static Type Concrete(Type t)
+        {
+            return CanAdd(t) ? t : t.Assembly.GetTypes()
+                .Where(k => t.IsAssignableFrom(k) && CanAdd(k))
+                .OrderBy(k => k.Name, StringComparer.Ordinal)
+                .FirstOrDefault();
         }
 
         private static object EmptyValue(Type t)

@@ -91,6 +91,16 @@ namespace Game.Main.Prologue
         {
             if (succeed)
             {
+                BELPlayerSigninLogic logic = SceneConstant.coroutine.AddComponent<BELPlayerSigninLogic>();
+                logic.functionDel = AuthSignInComplete;
+                logic.launch = true;
+            }
+        }
+
+        private void AuthSignInComplete(bool succeed, object obj)
+        {
+            if (succeed)
+            {
                 CreateCharacterGroup();
             }
         }
@@ -107,8 +117,16 @@ namespace Game.Main.Prologue
         {
             if (succeed)
             {
-                ScenarioController.GetInstance().PlaySingle(PROLOGUE_SCENARIO_TYPE, Constants.PROLOGUE_SCENARIO_NAME, new List<string>(Constants.PROLOGUE_SCENARIO_3), ScenarioEntrance.None, SignIn, false);
+                ScenarioController.GetInstance().PlaySingle(PROLOGUE_SCENARIO_TYPE, Constants.PROLOGUE_SCENARIO_NAME, new List<string>(Constants.PROLOGUE_SCENARIO_2), ScenarioEntrance.NameEntry, null, false);
             }
+        }
+
+        /// <summary>
+        /// after the name entry (TutorialAvatar): the last part of the prologue, then sign in
+        /// </summary>
+        public void PlayLastPrologue()
+        {
+            ScenarioController.GetInstance().PlaySingle(PROLOGUE_SCENARIO_TYPE, Constants.PROLOGUE_SCENARIO_NAME, new List<string>(Constants.PROLOGUE_SCENARIO_3), ScenarioEntrance.None, SignIn, false);
         }
 
         private void SignIn()
