@@ -32,6 +32,7 @@ namespace Host
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", host.DataDir);
 
             host.Server = new Server(Path.Combine(host.DataDir, "server"));
+            host.Server.Clock = Game.Util.DateTimeUtil.GetCurrentLocalTimeStamp;
             host.Server.Start();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", host.Server.Url);
             ServiceConfig.COMMON_SERVER_IP_ADDRESS = host.Server.Url;
@@ -91,10 +92,25 @@ namespace Host
             return true;
         }
 
+        /// <summary>
+        /// Holds a finger on the object for the seconds given (a long press), then lifts it.
+        /// </summary>
+        public bool Press(string nameOrPath, float seconds = 1f)
+        {
+            GameObject go = FindActive(nameOrPath, true);
+            if (go == null || !PointerInput.IsTappable(go))
+            {
+                return false;
+            }
+            PointerInput.Press(Cover(go) ?? go, () => Wait(seconds));
+            Engine.Frame();
+            return true;
+        }
+
         public bool Type(string nameOrPath, string text)
         {
             GameObject go = FindActive(nameOrPath, false);
-            if (go == null || Script<InputField>(go) == null)
+            if (go == null || Script<InputField>(go) == null && Script<Slider>(go) == null)
             {
                 return false;
             }

@@ -6,7 +6,7 @@ namespace Host
 {
     /// <summary>
     /// `dotnet run --project host`: the game with the server stand-in, driven by commands on standard input:
-    /// show, tap NAME_OR_PATH, type NAME_OR_PATH TEXT, wait SECONDS, quit.
+    /// show, tap NAME_OR_PATH, press NAME_OR_PATH, type NAME_OR_PATH TEXT, wait SECONDS, quit.
     /// </summary>
     public static class Program
     {
@@ -31,6 +31,9 @@ namespace Host
                         case "tap":
                             Console.WriteLine(words.Length > 1 && host.Tap(string.Join(" ", words, 1, words.Length - 1)) ? "tapped" : "nothing to tap");
                             break;
+                        case "press":
+                            Console.WriteLine(words.Length > 1 && host.Press(string.Join(" ", words, 1, words.Length - 1)) ? "pressed" : "nothing to press");
+                            break;
                         case "type":
                             Console.WriteLine(words.Length > 1 && host.Type(words[1], words.Length > 2 ? words[2] : "") ? "typed" : "nothing to type in");
                             break;
@@ -41,7 +44,7 @@ namespace Host
                         case "quit":
                             return;
                         default:
-                            Console.WriteLine("commands: show, tap NAME_OR_PATH, type NAME_OR_PATH TEXT, wait SECONDS, quit");
+                            Console.WriteLine("commands: show, tap NAME_OR_PATH, press NAME_OR_PATH, type NAME_OR_PATH TEXT, wait SECONDS, quit");
                             break;
                     }
                 }

@@ -7,8 +7,8 @@ namespace Game.Tutorial
 {
     /// <summary>
     /// where the player is in the tutorials. The first tutorial (story, dress-up, battle) leads a new player
-    /// page by page; the other tutorials are tips shown once. Each finished tutorial sets its bit in the
-    /// tutorial value, kept on the device and sent to the server (UPDATE_TUTORIAL).
+    /// page by page; the other tutorials are tips shown once. Each finished tutorial (and each step of the first)
+    /// sets its bit in the tutorial value, kept on the device and sent to the server (UPDATE_TUTORIAL).
     /// </summary>
     public class TutorialController
     {
@@ -20,7 +20,13 @@ namespace Game.Tutorial
         public const int SCENARIO_SKIP = 1 << 5;
         public const int FAVOR_SELECT = 1 << 6;
         public const int AVATAR_CHECK_POINT = 1 << 7;
-        private const int ALL = (1 << 8) - 1;
+        public const int SCENARIO_STEP = 1 << 8;
+        public const int AVATAR_EDIT_STEP = 1 << 9;
+        private const int ALL = (1 << 10) - 1;
+
+        // by step of the first tutorial: the bits of the steps done before it, and its first page
+        private static readonly int[] STEP_STARTS = { 0, SCENARIO_STEP, SCENARIO_STEP | AVATAR_EDIT_STEP };
+        private static readonly string[] STEP_PAGES = { "S001", "J001", "L000" };
 
         private const string TUTORIAL_VALUE_KEY = "TUTORIAL_VALUE";
         private const string TUTORIAL_MAIN_PATH = "Game/Tutorial/Prefab/TutorialMain";
@@ -34,8 +40,7 @@ namespace Game.Tutorial
         private static TutorialController instance;
 
         public bool isTutorialUser;
-        public string currentStep = TutorialStep.Scenario.ToString();
-        public string currentPageNum = "S001";
+        public string currentPageNum;
         public string currentMypageStep = "M001";
 
         /// <summary>
@@ -52,9 +57,25 @@ namespace Game.Tutorial
             {
                 instance = new TutorialController();
                 instance.isTutorialUser = !instance.IsEnd(MAIN);
-                currentPageStr = instance.currentPageNum;
+                instance.SetPage(STEP_PAGES[(int)instance.Step()]);
             }
             return instance;
+        }
+
+        /// <summary>
+        /// the step of the first tutorial, kept in the tutorial value: reaching a step ends the steps before it
+        /// </summary>
+        public string currentStep
+        {
+            get { return Step().ToString(); }
+            set
+            {
+                int start = STEP_STARTS[(int)System.Enum.Parse(typeof(TutorialStep), value)];
+                if ((currentTutorialValue & start) != start)
+                {
+                    EndTutorial(start);
+                }
+            }
         }
 
         public int currentTutorialValue
@@ -131,6 +152,7 @@ namespace Game.Tutorial
             if (tutorialMain == null)
             {
                 tutorialMain = GameObjectFactory.Create(TUTORIAL_MAIN_PATH, SceneConstant.sceneContainer.transform).GetComponent<TutorialMain>();
+                tutorialMain.gameObject.SetActive(false);
             }
             return tutorialMain;
         }
@@ -176,6 +198,16 @@ namespace Game.Tutorial
             BELUpdateTutorialLogic logic = SceneConstant.coroutine.AddComponent<BELUpdateTutorialLogic>();
             logic.tutorialValue = currentTutorialValue;
             logic.launch = true;
+        }
+
+        private TutorialStep Step()
+        {
+            int step = STEP_STARTS.Length - 1;
+            while ((currentTutorialValue & STEP_STARTS[step]) != STEP_STARTS[step])
+            {
+                step--;
+            }
+            return (TutorialStep)step;
         }
 
         private bool IsEnd(int tutorial)

@@ -1,5 +1,6 @@
 using System;
 using Game.Common.Data;
+using UnityEngine;
 
 namespace Game.Util
 {
@@ -16,9 +17,12 @@ namespace Game.Util
             return DateTimeOffset.FromUnixTimeSeconds(timestamp).LocalDateTime;
         }
 
+        // 起動時の端末時刻（以後は起動からの経過時間で進む）
+        private static readonly int startupTimeStamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (int)Time.realtimeSinceStartup;
+
         public static int GetCurrentLocalTimeStamp()
         {
-            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return startupTimeStamp + (int)Time.realtimeSinceStartup;
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ namespace Billing
     public static class Store
     {
         public const string CANCELLED = "cancelled";
+        public const string ALREADY_OWNED = "already owned";
 
         private static Dictionary<string, StoreProduct> products = new Dictionary<string, StoreProduct>();
         private static List<StorePurchase> purchases = new List<StorePurchase>();
@@ -74,6 +75,15 @@ namespace Billing
                 if (onFailed != null)
                 {
                     onFailed(CANCELLED);
+                }
+                return;
+            }
+            // a product bought and not consumed yet cannot be bought again
+            if (purchases.Exists(p => p.productId == productId))
+            {
+                if (onFailed != null)
+                {
+                    onFailed(ALREADY_OWNED);
                 }
                 return;
             }

@@ -30,6 +30,10 @@ namespace GameServer
                     return AssetBundle(name);
                 }
             }
+            if (path.StartsWith(Api.MyPage.WEBVIEW_DIR))
+            {
+                return Api.MyPage.WebPage(server.Master, path.Substring(Api.MyPage.WEBVIEW_DIR.Length), server.Clock());
+            }
             if (path.StartsWith(UTAGE_DIR))
             {
                 return UtageFile(server, path.Substring(UTAGE_DIR.Length));

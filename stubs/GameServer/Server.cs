@@ -39,6 +39,11 @@ namespace GameServer
         /// </summary>
         public int NextErrorCode;
 
+        /// <summary>
+        /// the server's clock (unix seconds); the host may set the game's clock here
+        /// </summary>
+        public Func<int> Clock = () => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
         public Server(string stateDir)
         {
             Directory.CreateDirectory(stateDir);
@@ -165,8 +170,8 @@ namespace GameServer
             request.Uuid = headers["UUID"] ?? request.Str("uuid");
             request.DeviceId = headers["Device-ID"];
             request.AccessToken = headers["Access-Token"];
-            request.Now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            request.Player = request.Uuid == null ? null : State.players.GetValueOrDefault(request.Uuid);
+            request.Now = Clock();
+            request.Player = State.Find(request.Uuid, request.DeviceId);
 
             object answer;
             int systemCode = 0;
@@ -195,6 +200,7 @@ namespace GameServer
             info.access_token = request.Player == null ? string.Empty : request.Player.access_token;
             info.current_time = request.Now;
             info.m_parameter = Master.Parameter;
+            info.webpage_display_time = GameServer.Api.MyPage.WebpageDisplayTime(Master, request.Now);
             BELResponse bel = answer as BELResponse;
             PlayerSignInResponse signIn = answer as PlayerSignInResponse;
             if (bel != null)

@@ -13,6 +13,11 @@ namespace GameServer
         public Dictionary<string, PlayerState> players = new Dictionary<string, PlayerState>();
         // KPI report hashes received, by device id
         public Dictionary<string, List<string>> kpi = new Dictionary<string, List<string>>();
+        // store receipts already turned into coins
+        public List<string> receipts = new List<string>();
+        // the serial codes used; the entrants of each vote ranking with their votes
+        public List<string> used_serial_codes = new List<string>();
+        public Dictionary<int, List<VoteRanking>> vote_entries = new Dictionary<int, List<VoteRanking>>();
 
         public int NewId()
         {
@@ -22,6 +27,22 @@ namespace GameServer
         public PlayerState FindByDevice(string deviceId)
         {
             return players.Values.FirstOrDefault(p => p.player.device_id == deviceId);
+        }
+
+        /// <summary>
+        /// the player of a uuid; a device that has taken a player over (DEVICE_MIGRATION) comes with its device id
+        /// and a new uuid, which the player is kept under from then on
+        /// </summary>
+        public PlayerState Find(string uuid, string deviceId)
+        {
+            PlayerState player = uuid == null ? null : players.GetValueOrDefault(uuid) ?? (string.IsNullOrEmpty(deviceId) ? null : FindByDevice(deviceId));
+            if (player != null && player.uuid != uuid)
+            {
+                players.Remove(player.uuid);
+                player.uuid = uuid;
+                players[uuid] = player;
+            }
+            return player;
         }
     }
 
@@ -41,7 +62,35 @@ namespace GameServer
         public List<PlayerAlbumCGInfo> player_album_cg_info_list = new List<PlayerAlbumCGInfo>();
         public List<PlayerAlbumScenarioInfo> player_album_scenario_info_list = new List<PlayerAlbumScenarioInfo>();
         public PlayerAvatarLimit player_avatar_limit;
+        // the tutorial value the client last sent (UPDATE_TUTORIAL)
+        public int tutorial_status;
         public PlayerLoginBonusInfo player_login_bonus_info = new PlayerLoginBonusInfo();
+        // the avatar snapshots, the voice scenarios opened by level and the ending complete sheet entries read
+        public List<PlayerAlbumAvatarSave> player_album_avatar_save_list = new List<PlayerAlbumAvatarSave>();
+        public List<PlayerAlbumVoiceScenarioInfo> player_album_voice_scenario_info_list = new List<PlayerAlbumVoiceScenarioInfo>();
+        public List<PlayerEndingCompleteSheetInfo> player_ending_complete_sheet_info_list = new List<PlayerEndingCompleteSheetInfo>();
+        // the endings read, the character groups whose story was read to its end and reset, the secrets opened
+        public List<PlayerEnding> player_ending_list = new List<PlayerEnding>();
+        public List<int> player_cleared_m_character_group_id_list = new List<int>();
+        public List<int> read_secret_list = new List<int>();
+        // the news whose review reward the player has received
+        public List<int> review_rewarded_list = new List<int>();
+        // shop items bought (for the once-only ones) and coin purchases verified
+        public List<PlayerBuyShopItemInfo> player_buy_shop_item_info_list = new List<PlayerBuyShopItemInfo>();
+        public List<PlayerPurchaseInfo> player_purchase_info = new List<PlayerPurchaseInfo>();
+        // the gachas drawn (one row each) and every part drawn
+        public List<PlayerGachaInfo> player_gacha_info_list = new List<PlayerGachaInfo>();
+        public List<PlayerGachaHistoryInfo> player_gacha_history_list = new List<PlayerGachaHistoryInfo>();
+        // the migration password (as the client sends it), the pre-registration reward received, the votes of the
+        // day of the last vote; the month of the fan ranking and each story slot's fans when that month's began
+        public string password;
+        public bool serial_code_received;
+        public int last_vote_at;
+        public int votes_today;
+        public int fan_month;
+        public Dictionary<int, int> month_start_fans = new Dictionary<int, int>();
+        // the events entered, by m_event_id (Api/Events.cs)
+        public Dictionary<int, Api.PlayerEvent> events = new Dictionary<int, Api.PlayerEvent>();
 
         public PlayerCharacterGroup CurrentGroup()
         {
@@ -102,13 +151,18 @@ namespace GameServer
             info.player_default_avatar_list = player_default_avatar_list;
             info.player_album_cg_info_list = player_album_cg_info_list;
             info.player_album_scenario_info_list = player_album_scenario_info_list;
-            info.player_ending_list = new List<PlayerEnding>();
+            info.player_ending_list = player_ending_list;
             info.current_player_character_group_progress = CurrentProgress();
             info.player_save_list = player_save_list;
             info.player_avatar_limit = player_avatar_limit;
             info.player_login_bonus_info = player_login_bonus_info;
-            info.player_album_avatar_save_list = new List<PlayerAlbumAvatarSave>();
-            info.player_cleared_m_character_group_id_list = new List<int>();
+            info.player_buy_shop_item_info_list = player_buy_shop_item_info_list;
+            info.player_album_avatar_save_list = player_album_avatar_save_list;
+            info.player_album_voice_scenario_info_list = player_album_voice_scenario_info_list;
+            info.player_ending_complete_sheet_info_list = player_ending_complete_sheet_info_list;
+            info.player_cleared_m_character_group_id_list = player_cleared_m_character_group_id_list;
+            info.player_gacha_info_list = player_gacha_info_list;
+            info.player_gacha_history_list = player_gacha_history_list;
             return info;
         }
     }

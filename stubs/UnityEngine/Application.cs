@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Application: paths, platform, URLs, quitting and level loading.
+// Stand-in for the Unity engine's Application: paths, platform, URLs, quitting, level loading and log messages.
 using System;
 using System.IO;
 
@@ -22,8 +22,36 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2
     }
 
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        // Told of each exception that Debug.LogException reports (scripts of an object that is gone are forgotten
+        // on Engine.Reset).
+        public static event LogCallback logMessageReceived;
+
+        static Application()
+        {
+            Engine.Resetting += () => logMessageReceived = null;
+        }
+
+        internal static void Logged(string condition, string stackTrace, LogType type)
+        {
+            if (logMessageReceived != null)
+            {
+                logMessageReceived(condition, stackTrace, type);
+            }
+        }
+
         // GAME_DATA_DIR, or a folder under the user's home.
         public static string persistentDataPath
         {

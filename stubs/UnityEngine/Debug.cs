@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Debug: messages go to Engine.LogSink.
+// Stand-in for the Unity engine's Debug: messages go to Engine.LogSink; exceptions also to Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
@@ -27,8 +27,13 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
-        public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
+        public static void LogException(Exception exception)
+        {
+            Write("Exception: ", exception);
+            Application.Logged(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
+        }
+
+        public static void LogException(Exception exception, Object context) { LogException(exception); }
 
         public static void Assert(bool condition)
         {

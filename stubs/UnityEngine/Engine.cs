@@ -27,6 +27,7 @@ namespace UnityEngine
 
         internal static double time;
         internal static double unscaledTime;
+        internal static double sinceStartup;
         internal static int frameCount;
         internal static float timeScale = 1f;
 
@@ -59,6 +60,7 @@ namespace UnityEngine
             RunSceneLoads();
             frameCount++;
             unscaledTime += FrameTime;
+            sinceStartup += FrameTime;
             time += FrameTime * timeScale;
             RunStarts();
             RunInvokes();
@@ -216,7 +218,9 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
-                return null;
+                // as in Unity, a script whose field initializer throws is still added (its own fields left unset)
+                c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                type.BaseType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
             }
             c.owner = go;
             go.components.Add(c);

@@ -201,7 +201,7 @@ namespace UnityEngine
                     }
                 }
             }
-            return null;
+            return blank && Engine.CanAdd(type) ? AddComponent(type) : null;
         }
 
         public T GetComponentInParent<T>()
@@ -364,7 +364,7 @@ namespace UnityEngine
         }
 
         // A name finds an active object anywhere; a path walks down from an object named like its first part
-        // ("A/B"), or from a root ("/A/B").
+        // ("A/B"), or from a root ("/A/B"); a blank prefab on the way holds the part looked up.
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -392,7 +392,8 @@ namespace UnityEngine
                 Transform t = start.transform;
                 for (int i = 1; i < parts.Length && t != null; i++)
                 {
-                    t = t.FindDirect(parts[i], true);
+                    Transform next = t.FindDirect(parts[i], true);
+                    t = next == null && t.gameObject.blank ? Engine.CreatePart(t.gameObject, parts[i]).transform : next;
                 }
                 if (t != null)
                 {

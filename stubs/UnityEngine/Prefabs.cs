@@ -150,6 +150,12 @@ namespace UnityEngine
 
         // ---- blank parts ----
 
+        // For the host: a part that the game fills at runtime (a container) holds only what it is given.
+        public static void Seal(GameObject part)
+        {
+            part.blank = false;
+        }
+
         internal static GameObject CreatePart(GameObject parent, string name)
         {
             GameObject part = new GameObject(name, true);

@@ -23,9 +23,10 @@ namespace UnityEngine
             get { return (float)Engine.unscaledTime; }
         }
 
+        // since the process started: it goes on across Engine.Reset
         public static float realtimeSinceStartup
         {
-            get { return (float)Engine.unscaledTime; }
+            get { return (float)Engine.sinceStartup; }
         }
 
         public static int frameCount

@@ -73,12 +73,8 @@ namespace Game.Tests
         [Fact]
         public void UpdateInfoListsReplaceTheirDictionaryByIdAndWhatItLacksIsKept()
         {
-            PlayerData.playerSignInResponseData = new PlayerSignInResponseData();
-            UpdateInfoData signIn = JsonMapper.ToObject<UpdateInfoData>("{\"player\":{\"id\":8,\"money\":50}," +
-                "\"present_box_list\":[{\"id\":9}],\"player_item_list\":[{\"id\":1,\"num\":1}]}");
-            PlayerDataSetter.SetPresentBoxDictionary(signIn.present_box_list);
-            PlayerDataSetter.SetPlayerItemDictionary(signIn.player_item_list);
-            Player player = PlayerDataGetter.GetPlayer();
+            PlayerData.Init(JsonMapper.ToObject<PlayerSignInResponse>("{\"UPDATE_INFO\":{\"player\":{\"id\":8,\"money\":50}," +
+                "\"present_box_list\":[{\"id\":9}],\"player_item_list\":[{\"id\":1,\"num\":1}]}}"));
 
             UpdateInfoData update = JsonMapper.ToObject<UpdateInfoData>(
                 "{\"player_item_list\":[{\"id\":4,\"num\":2},{\"id\":2,\"num\":7}]}");
@@ -90,7 +86,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 2, 4 }, new SortedSet<int>(items.Keys));
             Assert.Equal(7, items[2].num);
             Assert.Equal(new[] { 9 }, PlayerDataGetter.GetPresentBoxDictionary().Keys);
-            Assert.Same(player, PlayerDataGetter.GetPlayer());
+            Assert.Equal(50, PlayerDataGetter.GetPlayer().money);
         }
 
         [Fact]
@@ -112,16 +108,14 @@ namespace Game.Tests
         public void SetPlayerRefillsTheFreeTicketsOnlyOnANewDay()
         {
             int noon = (int)new DateTimeOffset(new DateTime(2024, 5, 10, 12, 0, 0, DateTimeKind.Local)).ToUnixTimeSeconds();
-            PlayerData.playerSignInResponseData = new PlayerSignInResponseData
-            {
-                systemInfo = JsonMapper.ToObject<SystemInfoData>("{\"current_time\":" + noon + ",\"m_parameter\":{\"DEFAULT_TICKET_NUM\":3}}")
-            };
-            string player = "{\"player\":{\"id\":8,\"player_login_info\":{\"free_ticket_num\":0,\"last_get_ticket_at\":{0}}}}";
+            PlayerData.Init(JsonMapper.ToObject<PlayerSignInResponse>("{\"SYSTEM_INFO\":{\"current_time\":" + noon +
+                ",\"m_parameter\":{\"DEFAULT_TICKET_NUM\":3}},\"UPDATE_INFO\":{\"player\":{\"id\":8}}}"));
+            string update = "{\"player\":{\"id\":8,\"player_login_info\":{\"free_ticket_num\":0,\"last_get_ticket_at\":LAST}}}";
 
-            PlayerDataSetter.SetPlayer(JsonMapper.ToObject<UpdateInfoData>(player.Replace("{0}", (noon - 4 * 3600).ToString())).player);
+            PlayerDataSetter.SetPlayer(JsonMapper.ToObject<UpdateInfoData>(update.Replace("LAST", (noon - 4 * 3600).ToString())).player);
             Assert.Equal(0, PlayerDataGetter.GetPlayer().player_login_info.free_ticket_num);
 
-            PlayerDataSetter.SetPlayer(JsonMapper.ToObject<UpdateInfoData>(player.Replace("{0}", (noon - 24 * 3600).ToString())).player);
+            PlayerDataSetter.SetPlayer(JsonMapper.ToObject<UpdateInfoData>(update.Replace("LAST", (noon - 24 * 3600).ToString())).player);
             Assert.Equal(3, PlayerDataGetter.GetPlayer().player_login_info.free_ticket_num);
         }
     }

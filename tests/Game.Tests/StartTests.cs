@@ -66,7 +66,7 @@ namespace Game.Tests
 
             Assert.NotNull(host.FindScript<Game.Main.MyPage.MyPage>());
             Assert.Equal(uuid, host.Server.State.players.Keys.Single());
-            Assert.Equal(host.Server.State.players[uuid].player.Name(), Text("Header/playerName"));
+            Assert.Equal("花子 山田", Text("Header/playerName"));
         }
 
         [Fact]

@@ -96,7 +96,7 @@ namespace Game.Events.Avatar
         private void InitData()
         {
             EventInstance.GetInstance().isEvent = true;
-            BELLocalPlayerData.GetBELPlayerItemWrapperList();
+            BELLocalPlayerData.serialBELPlayerItemList = new List<PlayerItem>(Common.Data.PlayerDataGetter.GetPlayerAvatarItemDictionary().Values);
 
             /**
              * 上传用的对象
@@ -108,6 +108,10 @@ namespace Game.Events.Avatar
              * 深拷贝
              * **/
             originEventCharacter = ReflectUtils.DeepCopyWithReflection<BELEventPlayerCharacter>(eventCharacter);
+            var worn = new[] { eventCharacter.bodyAvatarMaterial, eventCharacter.faceAvatarMaterial, eventCharacter.makingAvatarMaterial,
+                eventCharacter.backgroundAvatarMaterial, eventCharacter.logoAvatarMaterial, eventCharacter.effectAvatarMaterial };
+            avatarInUsingList = BELLocalPlayerData.serialBELPlayerItemList.FindAll(item => Array.IndexOf(worn, item.MAvatarMaterial) >= 0);
+            avatarInUsingOriginList = new List<PlayerItem>(avatarInUsingList);
 
             CharacterInfomation();
             CurrentTabScript();
@@ -245,7 +249,7 @@ namespace Game.Events.Avatar
         {
             flag = true;
             PlayerItem avatarItem = avatarThumb.playerItem;
-            switch (avatarThumb.itemType)
+            switch ((ItemType)avatarItem.item_type)
             {
                 case ItemType.Body:
                     if (avatarThumb.canCancel)

@@ -68,6 +68,7 @@ namespace Game.Events.Avatar
 
             sortType = ((int)eventAvatarEdit.sortType == (int)SortType.Default) ? SortType.Default : eventAvatarEdit.sortType;
             itemType = ((int)eventAvatarEdit.cardItemType == (int)ItemType.None) ? ItemType.Body : eventAvatarEdit.cardItemType;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
 
             PackageChoice();
             package.text = string.Format(LanguageJP.AVATAR_PACKAGE_SPACE, AvatarCharacterData.PackageSpace(),
@@ -158,7 +159,7 @@ namespace Game.Events.Avatar
             bool canCancel = false;
             PlayerItem playerItem = avatarMakingThumb.playerItem;
             currentSelectItem = playerItem;
-            ItemType itemType = (ItemType)playerItem.MItem.item_type;
+            ItemType itemType = (ItemType)playerItem.item_type;
             GameObject oldGameObject = null;
             GameObject newGameObject = null;
             if (avatarMakingThumb.canCancel)
@@ -189,7 +190,7 @@ namespace Game.Events.Avatar
                 avatarMakingThumb.canCancel = canCancel;
                 newGameObject.GetComponent<AvatarMakingThumb>().SetData(playerItem, avatarInUsingList);
                 //キャラクター作成　装飾副アイコン　着せ替え
-                SendMessageUpwards("CharacterDecorate");
+                SendMessageUpwards("CharacterDecorate", avatarMakingThumb);
             }
             else
             {
@@ -224,6 +225,7 @@ namespace Game.Events.Avatar
                 avatarMakingThumb.canCancel = true;
                 avatarInUsingList.Add(playerItem);
                 avatarMakingThumb.SetData(playerItem, avatarInUsingList);
+                SendMessageUpwards("CharacterDecorate", avatarMakingThumb);
                 if (null != oldGameObject)
                 {
                     var oldItemController = oldGameObject.GetComponent<AvatarMakingThumb>();
@@ -347,6 +349,7 @@ namespace Game.Events.Avatar
             }
 
             itemType = ItemType.Body;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
             eventAvatarEdit.cardItemType = itemType;
             currentTab = bodyToggle;
             PackageChoice();
@@ -363,6 +366,7 @@ namespace Game.Events.Avatar
             PackageChoice();
 
             itemType = ItemType.Face;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
 
             eventAvatarEdit.cardItemType = itemType;
             currentTab = faceToggle;
@@ -378,6 +382,7 @@ namespace Game.Events.Avatar
             }
 
             itemType = ItemType.Make;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
             eventAvatarEdit.cardItemType = itemType;
             currentTab = makingToggle;
             PackageChoice();

@@ -73,6 +73,7 @@ namespace Game.Events.Avatar
             this.avatarInUsingOriginList = avatarInUsingOriginList;
             //设置无默认判断
             itemType = 0 == itemType ? ItemType.Logo : itemType;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
             eventAvatarEdit = GetComponentInParent<EventAvatarEdit>();
             OpenTabOn();
             //来自其他的界面可能有设置排序
@@ -127,6 +128,7 @@ namespace Game.Events.Avatar
                 return;
             }
             itemType = ItemType.Effect;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
             eventAvatarEdit.itemType = itemType;
             currentTab = effectToggle;
             GenerateGrid();
@@ -140,6 +142,7 @@ namespace Game.Events.Avatar
                 return;
             }
             itemType = ItemType.Background;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
             eventAvatarEdit.itemType = itemType;
             currentTab = bgToggle;
             GenerateGrid();
@@ -153,6 +156,7 @@ namespace Game.Events.Avatar
                 return;
             }
             itemType = ItemType.Logo;
+            playerItemList = BELLocalPlayerData.GetBELPlayerItemWrapperListByType((int)itemType);
             eventAvatarEdit.itemType = itemType;
             currentTab = logoToggle;
             GenerateGrid();
@@ -277,6 +281,7 @@ namespace Game.Events.Avatar
                     prevAvatarMakingThumb.SetData(prevAvatarMakingThumb.playerItem, avatarInUsingList);
                 }
             }
+            SendMessageUpwards("CharacterDecorate", avatarMakingThumb);
         }
 
         //物品长按
@@ -287,7 +292,7 @@ namespace Game.Events.Avatar
 
             List<ConfirmButton> buttons = new List<ConfirmButton>();
             buttons.Add(new ConfirmButton(ConfirmButtonType.NoBtn, LanguageJP.CLOSE_BTN));
-            GameObject avatarSellDlg = PopupDlgController.Popup(sellJPTitle, PrefabPath, buttons);
+            GameObject avatarSellDlg = PopupDlgController.Popup(sellJPTitle, PrefabPath, buttons, true);
 
             AvatarSellPopup avatarSellPopup = avatarSellDlg.GetComponentInChildren<AvatarSellPopup>();
             PlayerItem playerItem = avatarMakingThumb.playerItem;
@@ -331,7 +336,7 @@ namespace Game.Events.Avatar
             string PrefabPath = "Game/Main/Avatar/Prefab/AvatarSellCompletePopup";
             List<ConfirmButton> buttons = new List<ConfirmButton>();
             buttons.Add(new ConfirmButton(ConfirmButtonType.YesBtn, LanguageJP.OK_BTN));
-            GameObject avatarSellCompDlg = PopupDlgController.Popup(compJPTitle, PrefabPath, buttons);
+            GameObject avatarSellCompDlg = PopupDlgController.Popup(compJPTitle, PrefabPath, buttons, true);
             AvatarSellCompletePopup avatarSellCompletePopup = avatarSellCompDlg.GetComponentInChildren<AvatarSellCompletePopup>();
             avatarSellCompletePopup.SetText(text);
         }

@@ -57,6 +57,7 @@ namespace Game.Events.Avatar
             this.avatarInUsingList = avatarInUsingList;
             this.avatarInUsingOriginList = avatarInUsingOriginList;
             sortType = SortType.Default;
+            playerItemList = BELLocalPlayerData.serialBELPlayerItemList;
             package.text = string.Format(LanguageJP.AVATAR_PACKAGE_SPACE, AvatarCharacterData.PackageSpace(), PlayerDataGetter.GetPlayerAvatarLimit().avatar_material_limit_num);
             GetCharacterListNotCurrent();
             GenerateGrid();
@@ -134,7 +135,7 @@ namespace Game.Events.Avatar
 
             List<ConfirmButton> buttons = new List<ConfirmButton>();
             buttons.Add(new ConfirmButton(ConfirmButtonType.NoBtn, LanguageJP.CLOSE_BTN));
-            GameObject avatarSellDlg = PopupDlgController.Popup(sellJPTitle, PrefabPath, buttons);
+            GameObject avatarSellDlg = PopupDlgController.Popup(sellJPTitle, PrefabPath, buttons, true);
 
             AvatarSellPopup avatarSellPopup = avatarSellDlg.GetComponentInChildren<AvatarSellPopup>();
             PlayerItem playerItem = avatarMakingThumb.playerItem;
@@ -178,7 +179,7 @@ namespace Game.Events.Avatar
             string PrefabPath = "Game/Main/Avatar/Prefab/AvatarSellCompletePopup";
             List<ConfirmButton> buttons = new List<ConfirmButton>();
             buttons.Add(new ConfirmButton(ConfirmButtonType.YesBtn, LanguageJP.OK_BTN));
-            GameObject avatarSellCompDlg = PopupDlgController.Popup(compJPTitle, PrefabPath, buttons);
+            GameObject avatarSellCompDlg = PopupDlgController.Popup(compJPTitle, PrefabPath, buttons, true);
             AvatarSellCompletePopup avatarSellCompletePopup = avatarSellCompDlg.GetComponentInChildren<AvatarSellCompletePopup>();
             avatarSellCompletePopup.SetText(text);
         }

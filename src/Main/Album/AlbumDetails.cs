@@ -109,6 +109,10 @@ namespace Game.Main.Album
 					VoiceScenarioPage voiceScenarioPage = targetTab.GetComponent<VoiceScenarioPage> ();
 					voiceScenarioPage.SetData(character);
 					break;
+				case "Avatar":
+					AvatarPage avatarPage = targetTab.GetComponent<AvatarPage> ();
+					avatarPage.SetData(character);
+					break;
 				default:
 					break;
 			}

@@ -181,6 +181,7 @@ namespace Game.Main.Album
 		void DeleteCompleteHandler()
 		{
 			BELAvatarsnapDelLogic del = SceneConstant.sceneContainer.pageContainer.gameObject.AddComponent<BELAvatarsnapDelLogic>();
+			del.id = currentPlayerAlbumAvatar.id;
 			del.functionDel = AvatarsnapDelCompleteHandler;
 			del.launch = true;
 		}

@@ -74,7 +74,7 @@ namespace Game.Main.Avatar
                     
 
                 avatarMakingThumb.SetData(data[index] as PlayerItem, avatarInUsingList);
-                item.name = "avatarMakingThumb_" + (data[index] as PlayerItem).m_item_id;
+                item.name = "avatarMakingThumb_" + (data[index] as PlayerItem).m_avatar_material_id;
             } 
         }
 		        

@@ -32,6 +32,7 @@ namespace Game.Main.Menu
         public Button beforeLoginBtn;
         public Button creditsBtn;
         public Button testBtn;
+        public Button changeScenarioBtn;
 
         // Use this for initialization
         void Start()
@@ -50,6 +51,7 @@ namespace Game.Main.Menu
             ageConfirmBtn.onClick.AddListener(AgeConfirmBtnOnClickHandler);
             termsOfUseBtn.onClick.AddListener(TermsOfUseBtnOnClickHandler);
             creditsBtn.onClick.AddListener(CreditsBtnOnClickHandler);
+            changeScenarioBtn.onClick.AddListener(ChangeScenarioBtnOnClickHandler);
 
             ShowBeforeLogin(PlayerDataGetter.GetSystemInfo().m_parameter.SHOWCODE);
 
@@ -195,6 +197,7 @@ namespace Game.Main.Menu
             termsOfUseBtn.onClick.RemoveListener(TermsOfUseBtnOnClickHandler);
             beforeLoginBtn.onClick.RemoveAllListeners();
             creditsBtn.onClick.RemoveListener(CreditsBtnOnClickHandler);
+            changeScenarioBtn.onClick.RemoveListener(ChangeScenarioBtnOnClickHandler);
             testBtn.onClick.RemoveAllListeners();
         }
     }

@@ -132,6 +132,15 @@ namespace Game.Main.Prologue
         private void SignIn()
         {
             GameObjectFactory.Create("Game/Loading/Prefab/LongLoadingUI", SceneConstant.UIContainer.transform);
+            BELStatusChangeNameLogic changeName = SceneConstant.coroutine.AddComponent<BELStatusChangeNameLogic>();
+            changeName.firstName = PrologueController.getInstance().prologueFirstName;
+            changeName.lastName = PrologueController.getInstance().prologueLastName;
+            changeName.functionDel = (succeed, obj) => SignInAfterName();
+            changeName.launch = true;
+        }
+
+        private void SignInAfterName()
+        {
             BELPlayerSigninLogic logic = SceneConstant.coroutine.AddComponent<BELPlayerSigninLogic>();
             logic.functionDel = SignInComplete;
             logic.shortLoading = false;

@@ -76,6 +76,7 @@ namespace Game.Main.Ranking
             if (nowDate > vote_start_date) {
                 rankingBtn.enabled = true;
                 rankingBtn_none.SetActive (false);
+                rankingBtn.onClick.RemoveListener (RankingResultBtnClickHandler);
                 rankingBtn.onClick.AddListener (RankingResultBtnClickHandler);
 
             } else {

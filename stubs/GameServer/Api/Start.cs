@@ -77,13 +77,15 @@ namespace GameServer.Api
             player.UpdateSp(request.Now, parameter.MAX_SP_VALUE);
             player.UpdateFreeTickets(request.Now, parameter.DEFAULT_TICKET_NUM);
             player.access_token = Guid.NewGuid().ToString("N");
+            Avatar.OpenAlbum(request, player);
             answer.UPDATE_INFO = player.UpdateInfo();
+            answer.UPDATE_INFO.information_list = MyPage.Informations(request);
             return answer;
         }
 
         /// <summary>
-        /// a new story slot: the group's characters, its progress (the group's common part, no character chosen
-        /// yet) and its save; it becomes the current one
+        /// a new story: the group's characters, its progress (the group's common part, no character chosen yet)
+        /// and its save slot; it becomes the current one
         /// </summary>
         [Api(APIs.CHARACTER_GROUP_CREATE)]
         public static object CharacterGroupCreate(Request request)
@@ -123,13 +125,25 @@ namespace GameServer.Api
             progress.m_chapter_group_id = Master.Int(ChapterGroup(master, mCharacterGroupId, 0), "id");
             player.progress[group.id] = progress;
 
-            PlayerSave save = new PlayerSave();
-            save.id = request.State.NewId();
+            // the slot of a group that was reset, or an empty slot, else a new one
+            PlayerCharacterGroup reset = player.player_character_group_list.FirstOrDefault(g => g.is_reset);
+            PlayerSave save = player.player_save_list.FirstOrDefault(s => s.player_character_group_id == (reset == null ? 0 : reset.id));
+            if (reset != null)
+            {
+                player.player_character_group_list.Remove(reset);
+                player.progress.Remove(reset.id);
+            }
+            if (save == null)
+            {
+                save = new PlayerSave();
+                save.id = request.State.NewId();
+                save.save_index = player.player_save_list.Count + 1;
+                player.player_save_list.Add(save);
+            }
             save.player_character_group_id = group.id;
-            save.save_index = player.player_save_list.Count + 1;
             save.m_chapter_group_id = progress.m_chapter_group_id;
             save.chapter_group_index = 1;
-            player.player_save_list.Add(save);
+            save.m_ending_id = 0;
             player.player.current_player_character_group_id = group.id;
 
             answer.UPDATE_INFO = new UpdateInfoData();
@@ -203,6 +217,10 @@ namespace GameServer.Api
             {
                 answer.API_INFO.current_scenario_info = ScenarioInfo(request.Master, progress, request.Master.Row("m_scenario", progress.m_scenario_id));
             }
+            else if (progress.m_check_point_id != 0)
+            {
+                answer.API_INFO.scenario_check_point = Story.CheckPoint(request.Master, progress.m_check_point_id);
+            }
             else
             {
                 List<JObject> chapters = Chapters(request.Master, progress.m_chapter_group_id);
@@ -234,6 +252,7 @@ namespace GameServer.Api
             Player player = new Player();
             player.id = request.State.NewId();
             player.device_id = Guid.NewGuid().ToString("N");
+            player.migration_code = Account.NewMigrationCode(request.State);
             player.first_name = DefaultName(master, 1, player.id);
             player.last_name = DefaultName(master, 2, player.id);
             player.money = Master.Int(newPlayer, "money");

@@ -1,4 +1,5 @@
-// Host-facing input for the engine stand-in: a tap or typed text reaches the UI as a user's press or edit would.
+// Host-facing input for the engine stand-in: a tap or typed text reaches the UI as a user's press or edit would
+// (typed into a slider, the text is the value it is dragged to).
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -42,6 +43,23 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        // A long press: the pointer goes down on the target and stays while `hold` runs; it comes up over what the
+        // press has opened, so no click follows.
+        public static void Press(GameObject target, Action hold)
+        {
+            GameObject press = target == null || !target.activeInHierarchy || !GroupsAllow(target, true) ? null : EventHandler<IPointerDownHandler>(target);
+            if (press == null)
+            {
+                return;
+            }
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.button = PointerEventData.InputButton.Left;
+            data.position = target.transform.position;
+            Execute<IPointerDownHandler>(press, h => h.OnPointerDown(data));
+            hold();
+            Execute<IPointerUpHandler>(press, h => h.OnPointerUp(data));
+        }
+
         public static bool IsTappable(GameObject go)
         {
             if (go == null || !go.activeInHierarchy || !GroupsAllow(go, true))
@@ -75,6 +93,12 @@ namespace UnityEngine.EventSystems
                 {
                     field.text = text;
                     field.onEndEdit.Invoke(field.text);
+                    return;
+                }
+                Slider slider = c as Slider;
+                if (slider != null && slider.IsInteractable())
+                {
+                    slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                     return;
                 }
             }

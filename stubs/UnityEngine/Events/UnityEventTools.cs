@@ -11,5 +11,10 @@ namespace UnityEditor.Events
         {
             unityEvent.AddPersistentCall(call.Target as Object, call.Method.Name);
         }
+
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
+        {
+            unityEvent.AddPersistentCall(call.Target as Object, call.Method.Name);
+        }
     }
 }
