@@ -52,6 +52,8 @@ namespace Game.Tests
 
             Assert.Equal(LanguageJP.SAVE_COMPLETE, Text("ConfirmDlg/textField"));
             Assert.Equal(new[] { 2001, 2003 }, Worn(player));
+            Assert.Equal(new[] { "background001", "chara01_body2001", "chara01_face001", "chara01_make2003", "effect001", "logo001" },
+                new[] { "avatarBackgroudLayer", "avatarMain/1600", "avatarMain/1700", "avatarMain/1800", "avatarMain/2000", "avatarMain/2100" }.Select(l => host.Find("Avatar/container/AvatarPhoto/" + l).GetComponent<Image>().sprite.name));
             host.Tap("ConfirmDlg/container/YesBtn");
             host.Tap("Avatar/backBtn");
             host.Wait(2);

@@ -131,7 +131,7 @@ namespace Game.Common.MyAvatarImage
 
         /// <summary>
         /// レイヤー番号 -> 画像名。素材はいちばん下のレイヤーに一枚だけ描く
-        /// キャラクターの体、顔、メイクの上に着ている素材を重ねる
+        /// キャラクターの体、顔、メイクの上に着ている素材を重ねる（エフェクト、ロゴ、背景の画像はキャラクター0）
         /// </summary>
         public Dictionary<int, string> GetAvatarLayerDictionary()
         {
@@ -168,7 +168,7 @@ namespace Game.Common.MyAvatarImage
                 if (!drawnMaterialIds.Contains(material.id))
                 {
                     drawnMaterialIds.Add(material.id);
-                    layers.Add(layer, PlayerAvatarData.GetImageResource(characterId, material.id));
+                    layers.Add(layer, PlayerAvatarData.GetImageResource(material.item_type >= (int)ItemType.Effect ? 0 : characterId, material.id));
                 }
             }
             return layers;
