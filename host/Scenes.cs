@@ -195,18 +195,37 @@ namespace Host
         {
             Engine.PrefabScripts = new Dictionary<string, string>(PrefabScripts);
             Engine.SceneBuilder = Build;
-            foreach ((string path, Type script) in ScriptParts)
+            Engine.PrefabBuilt = Fill;
+        }
+
+        /// <summary>
+        /// What a prefab file holds that a blank prefab can't know, put in when the prefab is built.
+        /// </summary>
+        private static void Fill(string path, GameObject built)
+        {
+            foreach ((string part, Type script) in ScriptParts)
             {
-                Resources.Load<GameObject>(path).GetComponentInChildren(script);
+                if (part == path)
+                {
+                    built.GetComponentInChildren(script);
+                }
             }
             foreach (string[] nest in NestedParts)
             {
-                Transform prefab = Resources.Load<GameObject>(nest[0]).transform;
+                if (nest[0] != path)
+                {
+                    continue;
+                }
+                Transform prefab = built.transform;
                 prefab.Find(nest[1]).SetParent(prefab.Find(nest[2]), false);
             }
             foreach (string[] part in PartPaths)
             {
-                Transform prefab = Resources.Load<GameObject>(part[0]).transform;
+                if (part[0] != path)
+                {
+                    continue;
+                }
+                Transform prefab = built.transform;
                 Transform moved = prefab.Find(part[1]);
                 int last = part[2].LastIndexOf('/');
                 moved.SetParent(last < 0 ? prefab : prefab.Find(part[2].Substring(0, last)), false);
@@ -214,7 +233,11 @@ namespace Host
             }
             foreach (string[] list in ListParts)
             {
-                GameObject prefab = Resources.Load<GameObject>(list[0]);
+                if (list[0] != path)
+                {
+                    continue;
+                }
+                GameObject prefab = built;
                 foreach (MonoBehaviour script in prefab.GetComponents<MonoBehaviour>())
                 {
                     FieldInfo field = script.GetType().GetField(list[1]);
@@ -232,7 +255,11 @@ namespace Host
             }
             foreach (string[] tabs in Tabs)
             {
-                GameObject prefab = Resources.Load<GameObject>(tabs[0]);
+                if (tabs[0] != path)
+                {
+                    continue;
+                }
+                GameObject prefab = built;
                 for (int i = 2; i < tabs.Length; i++)
                 {
                     Transform part = prefab.transform.Find(tabs[i]);
@@ -248,15 +275,27 @@ namespace Host
             }
             foreach (string[] container in Containers)
             {
-                Engine.Seal(Resources.Load<GameObject>(container[0]).transform.Find(container[1]).gameObject);
+                if (container[0] != path)
+                {
+                    continue;
+                }
+                Engine.Seal(built.transform.Find(container[1]).gameObject);
             }
             foreach (string[] part in HiddenParts)
             {
-                Resources.Load<GameObject>(part[0]).transform.Find(part[1]).gameObject.SetActive(false);
+                if (part[0] != path)
+                {
+                    continue;
+                }
+                built.transform.Find(part[1]).gameObject.SetActive(false);
             }
             foreach (string[] call in ButtonCalls)
             {
-                GameObject prefab = Resources.Load<GameObject>(call[0]);
+                if (call[0] != path)
+                {
+                    continue;
+                }
+                GameObject prefab = built;
                 Transform part = call[1] == "" ? prefab.transform : prefab.transform.Find(call[1]);
                 foreach (MonoBehaviour script in prefab.GetComponents<MonoBehaviour>())
                 {
@@ -270,7 +309,11 @@ namespace Host
             }
             foreach (string[] call in SliderCalls)
             {
-                GameObject prefab = Resources.Load<GameObject>(call[0]);
+                if (call[0] != path)
+                {
+                    continue;
+                }
+                GameObject prefab = built;
                 Slider slider = prefab.transform.Find(call[1]).GetComponent<Slider>();
                 slider.maxValue = float.Parse(call[2]);
                 MonoBehaviour script = Array.Find(prefab.GetComponents<MonoBehaviour>(), s => s.GetType().GetMethod(call[3]) != null);

@@ -16,6 +16,8 @@ namespace UnityEngine
         public static Dictionary<string, string> PrefabScripts = new Dictionary<string, string>();
         // Builds the roots of the scene with this index (Application.LoadLevel*).
         public static Action<int> SceneBuilder;
+        // the host's part: fills in a blank prefab as its prefab file would, once it is built
+        public static Action<string, GameObject> PrefabBuilt;
         // Where Debug output goes.
         public static Action<string> LogSink = line => Console.Error.WriteLine(line);
         // URLs passed to Application.OpenURL.

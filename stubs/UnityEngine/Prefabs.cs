@@ -48,6 +48,10 @@ namespace UnityEngine
                         prefab.AddComponent(script);
                     }
                     prefabs[path] = prefab;
+                    if (PrefabBuilt != null)
+                    {
+                        PrefabBuilt(path, prefab);
+                    }
                 }
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
