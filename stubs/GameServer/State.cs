@@ -69,10 +69,12 @@ namespace GameServer
         public List<PlayerAlbumAvatarSave> player_album_avatar_save_list = new List<PlayerAlbumAvatarSave>();
         public List<PlayerAlbumVoiceScenarioInfo> player_album_voice_scenario_info_list = new List<PlayerAlbumVoiceScenarioInfo>();
         public List<PlayerEndingCompleteSheetInfo> player_ending_complete_sheet_info_list = new List<PlayerEndingCompleteSheetInfo>();
-        // the endings read, the character groups whose story was read to its end and reset, the secrets opened
+        // the endings read, the character groups whose story was read to its end and reset, the secrets opened,
+        // the story's scenario files read
         public List<PlayerEnding> player_ending_list = new List<PlayerEnding>();
         public List<int> player_cleared_m_character_group_id_list = new List<int>();
         public List<int> read_secret_list = new List<int>();
+        public HashSet<int> read_scenario_list = new HashSet<int>();
         // the news whose review reward the player has received
         public List<int> review_rewarded_list = new List<int>();
         // shop items bought (for the once-only ones) and coin purchases verified

@@ -109,8 +109,10 @@ namespace Game.Tests
             host.Tap("ConfirmDlg/container/YesBtn");
 
             PlayerState other = OtherPlayer();
+            other.tutorial_status = TutorialController.MAIN | TutorialController.SCENARIO_STEP | TutorialController.AVATAR_EDIT_STEP;
             Migrate(OTHER_CODE.ToString(), "secret99");
             Assert.Equal(LanguageJP.MENU_CHANGE_DEVICE_MIGRATE_SUCCESS_TITLE, Text("ConfirmDlg/title"));
+            Assert.Equal(other.tutorial_status, TutorialController.getInstance().currentTutorialValue);
             host.Tap("ConfirmDlg/container/YesBtn");
             host.Wait(5);
             Assert.True(GameHost.TitleUp());
@@ -207,6 +209,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "2", "150", "20", "150" }, new[] { "levelText", "expNum", "skillNum", "nextLevelEXPNum" }.Select(t => Text("Status/" + t)));
             host.Tap("Status/tabs/chara2_Btn");
             Assert.Equal(new[] { "1", "0", "40%" }, new[] { "levelText", "expNum", "characterFavorValue" }.Select(t => Text("Status/" + t)));
+            host.Tap("Status/tabs/chara3_Btn");
+            Assert.Equal(new[] { "天城 翔", "柊 蓮", "神崎 湊" }, new[] { 1, 2, 3 }.Select(i => Text("Status/tabs/chara" + i + "_Btn/label")));
             host.Tap("Status/changeTeamBtn");
             Assert.Equal(new[] { "朝比奈 奏", "如月 律", "白石 陽" }, new[] { 1, 2, 3 }.Select(i => Text("Status/tabs/chara" + i + "_Btn/label")));
             host.Tap("Status/profileBtn");

@@ -199,7 +199,7 @@ namespace Game.Tests
         [Fact]
         public void J21_ACgOfAChapterReadIsReplayedWithItsLinesAndVoice()
         {
-            ToMyPage(p => Read(p, 1));
+            ToMyPage(p => p.read_scenario_list.Add(1));
             ToAlbumDetail(1);
             Assert.False(host.Tap("Event_Page/grid/itemBase1/albumButton"));
             host.Tap("Event_Page/grid/itemBase0/albumButton");
@@ -219,7 +219,7 @@ namespace Game.Tests
         [Fact]
         public void J21_AScenarioReadIsReplayedAndAVoiceScenarioAboveTheLevelStaysLocked()
         {
-            ToMyPage(p => Read(p, 1));
+            ToMyPage(p => p.read_scenario_list.Add(1));
             ToAlbumDetail(1);
             host.Tap("Scenario_Btn");
             host.Wait(1);
@@ -239,7 +239,7 @@ namespace Game.Tests
         [Fact]
         public void J21_TheEndingCompleteSheetShowsTheShareReadAndSwitchesTeams()
         {
-            ToMyPage(p => Read(p, 1));
+            ToMyPage(p => p.read_scenario_list.Add(1));
             ToAlbumDetail(1);
             host.Tap("AlbumDetail/jumpCompleteSheet");
             host.Wait(1);
@@ -308,15 +308,6 @@ namespace Game.Tests
         {
             new GameObject("Snapshot").AddComponent<BELAvatarsnapAddLogic>().launch = true;
             host.Wait(1);
-        }
-
-        // The story slot has read the chapter (and the ones before it) of the chosen character's chapter group.
-        private static void Read(PlayerState player, int mChapterId)
-        {
-            CurrentPlayerCharacterGroupProgress progress = player.CurrentProgress();
-            progress.m_chapter_group_id = 2;
-            progress.m_chapter_id = mChapterId;
-            progress.chapter_status = 0;
         }
 
         private static void Give(PlayerState player, int mAvatarMaterialId, int itemType, int num, int createdAt, int mItemId = 0)

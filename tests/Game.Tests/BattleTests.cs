@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Game.Api.Model.PlayerSignIn;
+using Game.Common.Data;
 using Game.Common.Language;
 using Game.Common.MyAvatarImage;
 using Game.Main.Battle;
@@ -90,9 +91,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALevelUpIsShownAfterTheDropDialogIsClosed()
+        public void ALevelUpIsShownAfterTheDropDialogIsClosedAndOpensTheVoiceScenariosOfTheLevel()
         {
-            PlayerState player = ToBattle(p => Selected(p).experience_point = 90);
+            PlayerState player = ToBattle(p => Selected(p).experience_point = 290);
 
             Fight("ゆい 田中");
             Assert.Null(host.Find("LevelUpDlg"));
@@ -100,9 +101,10 @@ namespace Game.Tests
             host.Wait(0.5f);
 
             LevelUpDlg dialog = host.FindScript<LevelUpDlg>();
-            Assert.Equal(new[] { "天城 翔", "Lv. 1", "Lv. 2", "10", "20" }, dialog.onDialogText.Take(5).Select(t => t.text));
-            Assert.Equal(2, Selected(player).level);
-            Assert.Equal(20, Selected(player).skill_point);
+            Assert.Equal(new[] { "天城 翔", "Lv. 1", "Lv. 3", "10", "30" }, dialog.onDialogText.Take(5).Select(t => t.text));
+            Assert.Equal(3, Selected(player).level);
+            Assert.Equal(30, Selected(player).skill_point);
+            Assert.Equal(new[] { 2001, 2002, 2003 }, PlayerDataGetter.GetPlayerVoiceScenarioInfoDictionary().Values.Select(v => v.m_album_voice_scenario_id).OrderBy(id => id));
         }
 
         [Fact]

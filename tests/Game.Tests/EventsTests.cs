@@ -6,6 +6,7 @@ using Game.Common.Language;
 using Game.Common.MyAvatarImage;
 using Game.Events.Avatar;
 using Game.Events.Battle;
+using Game.Main.Album;
 using Game.Tutorial;
 using GameServer;
 using Host;
@@ -24,7 +25,7 @@ namespace Game.Tests
     public class EventsTests : IDisposable, IClassFixture<EventsTests.RegisteredPlayer>
     {
         private const int EVENT = 8001;
-        private const int HIKARU = 8001;
+        private const int HIKARU = 1;
         private const int STAR_DRESS = 8011;
         private const int RUNWAY = 8014;
         private readonly string registered;
@@ -45,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J30_TheBannerEntersTheEventWithACharacterAndItsPageShowsPointsDatesWebPagesAndTakesASnapshot()
+        public void J30_TheBannerEntersTheEventWithACharacterAndItsPageShowsPointsDatesWebPagesAndTakesASnapshotTheAlbumShows()
         {
             ToMyPage(p => p.CurrentGroup().selected_m_character_id = 1);
             host.Tap("MyPage/pickupBanner/button");
@@ -53,9 +54,9 @@ namespace Game.Tests
             Assert.EndsWith("/event/8001_after.html", Url());
             host.Tap("WebViewDlg/closeBtn");
             Assert.Equal("キャラクターを選んでスターを集めよう！", Text("EventCharacterSelect/notice"));
-            Assert.NotNull(host.Find("EventCharacterSelect/container/CharacterItem8002"));
+            Assert.NotNull(host.Find("EventCharacterSelect/container/CharacterItem2"));
 
-            host.Tap("CharacterItem8001");
+            host.Tap("EventCharacterSelect/container/CharacterItem1");
             host.Wait(0.5f);
             Assert.Equal(LanguageJP.PROFILE, Text("ConfirmDlg/title"));
             Assert.Equal("event01_Detail", host.FindScript<Game.StartSplash.ChooseCharacterDetailConfirmDlg>().characterDetail.sprite.name);
@@ -79,7 +80,16 @@ namespace Game.Tests
             host.Tap("ConfirmDlg/container/YesBtn");
             host.Wait(1);
             Assert.Equal(LanguageJP.SAVE_COMPLETE, Text("ConfirmDlg/textField"));
-            Assert.Single(player.player_album_avatar_save_list);
+            PlayerAlbumAvatarSave save = player.player_album_avatar_save_list.Single();
+            host.Tap("ConfirmDlg/container/YesBtn");
+            host.Tap("Header/sideMenu/menuBtn");
+            host.Tap("sideMenu/menuList/albumBtn");
+            host.Wait(1);
+            PointerInput.Tap(UnityEngine.Object.FindObjectsOfType<AlbumCharacterItem>().Single(i => i.figure.sprite.name == "characterselect_tmb_chara01").gameObject);
+            host.Wait(2);
+            host.Tap("Avatar_Btn");
+            host.Wait(1);
+            Assert.NotNull(host.Find("AvatarPicture_" + save.id));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Game.Api.Model.PlayerSignIn;
+using Game.Common.Data;
 using Game.Common.Language;
 using Game.DownloadPlugin.Download;
 using Game.Main.StoryPage;
@@ -78,6 +79,8 @@ namespace Game.Tests
 
             Assert.Equal(10, Ren().favor_point);
             Assert.Equal("10%", Text("StoryResult/charaFavorValue"));
+            Assert.Equal(new[] { 2003 }, PlayerDataGetter.GetPlayerCGInfoDictionary().Values.Select(i => i.m_cg_id));
+            Assert.Equal(new[] { 2003, 2004 }, PlayerDataGetter.GetPlayerScenarioInfoDictionary().Values.Select(i => i.m_album_scenario_detail_id));
             host.Tap("StoryResult/okButton");
             host.Wait(1);
             Assert.NotNull(host.Find("TicketCheck/container/TicketUseBtn"));
@@ -97,6 +100,7 @@ namespace Game.Tests
 
             Assert.Equal(0, Ren().favor_point);
             Assert.Equal(0, player.CurrentProgress().chapter_status);
+            Assert.Equal(new[] { 2003 }, player.player_album_scenario_info_list.Select(i => i.m_album_scenario_detail_id));
             Assert.Null(host.Find("StoryResult"));
             Assert.NotNull(host.Find("TicketCheck/container/TicketUseBtn"));
         }
@@ -191,6 +195,7 @@ namespace Game.Tests
 
             host.Tap("FinalCheckPoint/favorUpBtn");
             host.Wait(0.5f);
+            Assert.Equal("親密度 20 ⇒ 30", Text("FavorUpItemDlg/changeValueText"));
             host.Tap("FavorUpItemDlg/useBtn");
             host.Wait(1);
             host.Tap("ConfirmDlg/container/YesBtn");

@@ -7,6 +7,6 @@ namespace Game.Common.MasterEntities
         public string name;
         public string description;
         public string image_resource_name;
-        public int value;
+        public float value;
     }
 }

@@ -74,7 +74,7 @@ namespace Game.Main.Gacha
             {
                 if (item.item_type == 103 && item.num > 0)
                 {
-                    BELAddSpaceLogic addSpaceLogicScript = gameObject.AddComponent<BELAddSpaceLogic>();
+                    BELAddSpaceLogic addSpaceLogicScript = SceneConstant.coroutine.AddComponent<BELAddSpaceLogic>();
                     addSpaceLogicScript.itemType = item.item_type;
                     addSpaceLogicScript.num = 1;
                     addSpaceLogicScript.functionDel = AddMaterialSpaceSuccessHandler;

@@ -76,8 +76,8 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// the player of the migration code and password moves to the asking device: it gets a new device id
-        /// (the old device no longer signs in); the device's next uuid takes it over (State.Find)
+        /// the player of the migration code and password moves to the asking device with its tutorial value: it
+        /// gets a new device id (the old device no longer signs in); the device's next uuid takes it over (State.Find)
         /// </summary>
         [Api(APIs.DEVICE_MIGRATION)]
         public static object Migration(Request request)
@@ -93,6 +93,7 @@ namespace GameServer.Api
             }
             player.player.device_id = Guid.NewGuid().ToString("N");
             answer.API_INFO.device_id = player.player.device_id;
+            answer.API_INFO.tutorial_status = player.tutorial_status;
             return answer;
         }
 

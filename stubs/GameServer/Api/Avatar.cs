@@ -1,6 +1,6 @@
 // Stand-in for the game's server, dress-up and album: the parts worn (one part per layer), a part sold for money,
-// the avatar snapshots of the album, and at sign-in what the album has opened: the voice scenarios of the levels the
-// characters have reached, and the CGs, album scenarios and ending complete sheet entries of the chapters read
+// the avatar snapshots of the album, and what the album has opened: the voice scenarios of the levels the
+// characters have reached, and the CGs, album scenarios and ending complete sheet entries of the scenarios read
 // (the master's m_cg rows link their scenario by m_scenario_id).
 using System.Collections.Generic;
 using System.Linq;
@@ -132,8 +132,8 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// at sign-in: the voice scenarios whose level a character has reached, and the CGs, album scenarios and
-        /// ending complete sheet entries of the scenarios read
+        /// at sign-in and as the story and levels go on: the voice scenarios whose level a character has reached,
+        /// and the CGs, album scenarios and ending complete sheet entries of the scenarios read
         /// </summary>
         public static void OpenAlbum(Request request, PlayerState player)
         {
@@ -145,7 +145,7 @@ namespace GameServer.Api
                     player.player_album_voice_scenario_info_list.Add(new PlayerAlbumVoiceScenarioInfo { id = request.State.NewId(), m_album_voice_scenario_id = Master.Int(voice, "id") });
                 }
             }
-            HashSet<int> read = Read(master, player);
+            HashSet<int> read = player.read_scenario_list;
             foreach (JObject cg in master.Rows("m_cg").Where(c => read.Contains(Master.Int(c, "m_scenario_id")) && !player.player_album_cg_info_list.Any(i => i.m_cg_id == Master.Int(c, "id"))))
             {
                 player.player_album_cg_info_list.Add(new PlayerAlbumCGInfo { id = request.State.NewId(), m_cg_id = Master.Int(cg, "id"), m_character_id = Master.Int(cg, "m_character_id") });
@@ -163,26 +163,6 @@ namespace GameServer.Api
             {
                 player.player_ending_complete_sheet_info_list.Add(new PlayerEndingCompleteSheetInfo { id = request.State.NewId(), m_ending_complete_sheet_id = Master.Int(sheet, "id") });
             }
-        }
-
-        /// <summary>
-        /// the scenarios of each story slot's chapters before the one being read, and of that one once it has ended
-        /// </summary>
-        private static HashSet<int> Read(Master master, PlayerState player)
-        {
-            HashSet<int> chapters = new HashSet<int>();
-            foreach (CurrentPlayerCharacterGroupProgress progress in player.progress.Values)
-            {
-                int index = Master.Int(master.Row("m_chapter", progress.m_chapter_id), "chapter_index");
-                foreach (JObject chapter in Start.Chapters(master, progress.m_chapter_group_id))
-                {
-                    if (Master.Int(chapter, "chapter_index") < index || (Master.Int(chapter, "id") == progress.m_chapter_id && progress.chapter_status != Start.CHAPTER_PLAYING))
-                    {
-                        chapters.Add(Master.Int(chapter, "id"));
-                    }
-                }
-            }
-            return new HashSet<int>(master.Rows("m_scenario").Where(s => chapters.Contains(Master.Int(s, "m_chapter_id"))).Select(s => Master.Int(s, "id")));
         }
 
         private static List<int> Layers(Master master, int mAvatarMaterialId)

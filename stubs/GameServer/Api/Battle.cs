@@ -54,7 +54,7 @@ namespace GameServer.Api
             if (p.player_login_info.sp < Master.Int(rules, "sp") || (guest == null && request.Int("guest_player_id") != 0))
             {
                 answer.is_error = answer.API_INFO.is_error = true;
-                answer.UPDATE_INFO = Update(player);
+                answer.UPDATE_INFO = Update(request, player);
                 return answer;
             }
             AddSp(request, player, -Master.Int(rules, "sp"));
@@ -91,7 +91,7 @@ namespace GameServer.Api
             {
                 p.fever_point_num = 0;
             }
-            answer.UPDATE_INFO = Update(player);
+            answer.UPDATE_INFO = Update(request, player);
             answer.UPDATE_INFO.present_box_list = player.present_box_list;
             answer.UPDATE_INFO.present_box_count = player.present_box_list.Count;
             return answer;
@@ -111,7 +111,7 @@ namespace GameServer.Api
             BELResponse answer = request.Answer();
             if (Story.RecoverTickets(request, player, num))
             {
-                answer.UPDATE_INFO = Update(player);
+                answer.UPDATE_INFO = Update(request, player);
                 answer.UPDATE_INFO.player_item_list = player.player_item_list;
                 return answer;
             }
@@ -129,7 +129,7 @@ namespace GameServer.Api
             {
                 answer.API_INFO.level_up_details = AddExp(request, Selected(player), value);
             }
-            answer.UPDATE_INFO = Update(player);
+            answer.UPDATE_INFO = Update(request, player);
             answer.UPDATE_INFO.player_item_list = player.player_item_list;
             return answer;
         }
@@ -260,13 +260,14 @@ namespace GameServer.Api
             return Master.Int(master.Rows("m_character_level").FirstOrDefault(l => Master.Int(l, "level") == level), "skill_point");
         }
 
-        private static UpdateInfoData Update(PlayerState player)
+        private static UpdateInfoData Update(Request request, PlayerState player)
         {
+            Avatar.OpenAlbum(request, player);
             UpdateInfoData info = new UpdateInfoData();
             info.player = player.player;
             info.player_character_group_list = player.player_character_group_list;
             info.player_character_list = player.Characters();
-            info.player_album_voice_scenario_info_list = new List<PlayerAlbumVoiceScenarioInfo>();
+            info.player_album_voice_scenario_info_list = player.player_album_voice_scenario_info_list;
             return info;
         }
     }

@@ -57,7 +57,7 @@ namespace GameServer.Api
             }
             else
             {
-                AddPart(request, player, material);
+                Shop.AddMaterial(request, player, mAvatarMaterialId, 1);
             }
 
             if (!player.player_gacha_info_list.Any(g => g.m_gacha_id == mGachaId))
@@ -138,22 +138,6 @@ namespace GameServer.Api
         private static int Possession(PlayerState player)
         {
             return player.player_item_list.Where(i => i.item_type <= DISPOSABLE_ITEM_TYPE && i.m_avatar_material_id != 0).Sum(i => i.num);
-        }
-
-        private static void AddPart(Request request, PlayerState player, JObject material)
-        {
-            int mAvatarMaterialId = Master.Int(material, "id");
-            PlayerItem item = player.player_item_list.FirstOrDefault(i => i.m_avatar_material_id == mAvatarMaterialId);
-            if (item == null)
-            {
-                item = new PlayerItem();
-                item.id = request.State.NewId();
-                item.m_avatar_material_id = mAvatarMaterialId;
-                item.item_type = Master.Int(material, "item_type");
-                item.created_at = request.Now;
-                player.player_item_list.Add(item);
-            }
-            item.num++;
         }
     }
 }

@@ -138,9 +138,10 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// tickets count in the login info, avatar parts and other items are kept as player items
+        /// a present's or a shop row's detail: tickets count in the login info, avatar parts and other items are
+        /// kept as player items
         /// </summary>
-        private static void Give(Request request, PlayerState player, JObject detail, int num)
+        public static void Give(Request request, PlayerState player, JObject detail, int num)
         {
             int mItemId = Master.Int(detail, "m_item_id");
             int mAvatarMaterialId = Master.Int(detail, "m_avatar_material_id");
@@ -154,17 +155,7 @@ namespace GameServer.Api
             }
             else if (mAvatarMaterialId != 0)
             {
-                PlayerItem part = player.player_item_list.FirstOrDefault(i => i.m_avatar_material_id == mAvatarMaterialId);
-                if (part == null)
-                {
-                    part = new PlayerItem();
-                    part.id = request.State.NewId();
-                    part.m_avatar_material_id = mAvatarMaterialId;
-                    part.item_type = Master.Int(request.Master.Row("m_avatar_material", mAvatarMaterialId), "item_type");
-                    part.created_at = request.Now;
-                    player.player_item_list.Add(part);
-                }
-                part.num += num;
+                Shop.AddMaterial(request, player, mAvatarMaterialId, num);
             }
         }
     }

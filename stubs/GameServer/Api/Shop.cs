@@ -13,7 +13,6 @@ namespace GameServer.Api
 {
     public static class Shop
     {
-        private const int TICKET_ITEM_TYPE = 100;
         private const int MATERIAL_SPACE_ITEM_TYPE = 103;
         private const int NEW_STORY_ITEM_TYPE = 104;
         private const int SNAP_SPACE_ITEM_TYPE = 113;
@@ -53,22 +52,9 @@ namespace GameServer.Api
             {
                 p.money -= price;
             }
-            int count = num * Master.Int(shop, "add_num");
             foreach (JObject detail in request.Master.Rows("m_item_shop_detail").Where(d => Master.Int(d, "m_item_shop_id") == shopId))
             {
-                int mItemId = Master.Int(detail, "m_item_id");
-                if (mItemId != 0 && Master.Int(request.Master.Row("m_item", mItemId), "item_type") == TICKET_ITEM_TYPE)
-                {
-                    p.player_login_info.ticket_num += count;
-                }
-                else if (mItemId != 0)
-                {
-                    Start.AddItem(request, player, mItemId, count);
-                }
-                if (Master.Int(detail, "m_avatar_material_id") != 0)
-                {
-                    AddMaterial(request, player, Master.Int(detail, "m_avatar_material_id"), count);
-                }
+                MyPage.Give(request, player, detail, num * Master.Int(shop, "add_num"));
             }
             if (bought == null)
             {
@@ -226,7 +212,7 @@ namespace GameServer.Api
             return answer;
         }
 
-        private static void AddMaterial(Request request, PlayerState player, int mAvatarMaterialId, int num)
+        public static void AddMaterial(Request request, PlayerState player, int mAvatarMaterialId, int num)
         {
             PlayerItem item = player.player_item_list.FirstOrDefault(i => i.m_avatar_material_id == mAvatarMaterialId);
             if (item == null)

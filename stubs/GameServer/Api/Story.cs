@@ -19,8 +19,9 @@ namespace GameServer.Api
         private const int TICKET_ITEM_TYPE = 100;
 
         /// <summary>
-        /// a scenario file has been read: its choice, the next file of the chapter, or the chapter's end (then
-        /// the checkpoint after it, the final one after the chapter group's last chapter, the favor won)
+        /// a scenario file has been read (what it opens in the album opens now): its choice, the next file of the
+        /// chapter, or the chapter's end (then the checkpoint after it, the final one after the chapter group's last
+        /// chapter, the favor won)
         /// </summary>
         [Api(APIs.SCENARIO_END)]
         public static object ScenarioEnd(Request request)
@@ -34,6 +35,8 @@ namespace GameServer.Api
                 answer.API_INFO.is_error = true;
                 return answer;
             }
+            player.read_scenario_list.Add(progress.m_scenario_id);
+            Avatar.OpenAlbum(request, player);
             JObject scenario = master.Row("m_scenario", progress.m_scenario_id);
             List<ScenarioChoice> choices = Choices(master, progress.m_scenario_id);
             if (choices.Count > 0)
@@ -65,10 +68,7 @@ namespace GameServer.Api
                 }
                 answer.API_INFO.scenario_check_point = CheckPoint(master, progress.m_check_point_id);
             }
-            answer.UPDATE_INFO = Update(player);
-            answer.UPDATE_INFO.present_box_list = player.present_box_list;
-            answer.UPDATE_INFO.player_save_list = player.player_save_list;
-            answer.UPDATE_INFO.player_ending_list = player.player_ending_list;
+            answer.UPDATE_INFO = player.UpdateInfo();
             return answer;
         }
 
@@ -168,7 +168,7 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// the ending has been read: the story of the slot is finished
+        /// the ending has been read (what it opens in the album opens now): the story of the slot is finished
         /// </summary>
         [Api(APIs.SCENARIO_ENDING_END)]
         public static object ScenarioEndingEnd(Request request)
@@ -188,6 +188,9 @@ namespace GameServer.Api
             ending.m_ending_id = progress.m_ending_id;
             ending.player_character_group_id = group.id;
             player.player_ending_list.Add(ending);
+            player.read_scenario_list.UnionWith(request.Master.Rows("m_ending_chapter")
+                .Where(c => Master.Int(c, "m_ending_id") == ending.m_ending_id).Select(c => Master.Int(c, "m_scenario_id")));
+            Avatar.OpenAlbum(request, player);
             progress.m_ending_id = Constants.FINISHED_M_ENDING_ID;
             progress.m_check_point_id = 0;
             foreach (PlayerSave save in player.player_save_list.Where(s => s.player_character_group_id == group.id))
@@ -255,7 +258,8 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// favor items raise the favor of a character of the current group, up to the maximum
+        /// favor items raise the favor of a character of the current group, up to the maximum: the item's value is
+        /// a share of 100 points each (as the favor dialog reads it)
         /// </summary>
         [Api(APIs.PLAYER_ADD_FAVOR)]
         public static object PlayerAddFavor(Request request)
@@ -271,7 +275,7 @@ namespace GameServer.Api
                 return answer;
             }
             item.num -= num;
-            AddFavor(request.Master, character, Master.Int(request.Master.Row("m_item", item.m_item_id), "value") * num);
+            AddFavor(request.Master, character, (int)System.Math.Round((double)request.Master.Row("m_item", item.m_item_id)["value"] * 100) * num);
             answer.API_INFO.value = character.favor_point;
             answer.UPDATE_INFO = Update(player);
             answer.UPDATE_INFO.player_item_list = player.player_item_list;
