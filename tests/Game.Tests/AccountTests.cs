@@ -22,17 +22,17 @@ namespace Game.Tests
     /// Account, menu, status and ranking (J4-J8, J28, J29) from the header's side menu of a registered player who
     /// has chosen a character, against the server stand-in.
     /// </summary>
-    public class AccountTests : IDisposable, IClassFixture<AccountTests.RegisteredPlayer>
+    public class AccountTests : IDisposable, IClassFixture<RegisteredPlayer>
     {
         private const int OTHER_CODE = 123456789;
-        private readonly string registered;
+        private readonly RegisteredPlayer registered;
         private readonly bool wasTutorialUser = TutorialController.getInstance().isTutorialUser;
         private GameHost host;
         private PlayerState player;
 
         public AccountTests(RegisteredPlayer registeredPlayer)
         {
-            registered = registeredPlayer.DataDir;
+            registered = registeredPlayer;
         }
 
         public void Dispose()
@@ -363,7 +363,7 @@ namespace Game.Tests
 
         private void Boot(Action<PlayerState> setup)
         {
-            host = GameHost.Boot(Copy(registered, Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"))));
+            host = registered.Boot();
             player = host.Server.State.players.Values.Single();
             player.CurrentGroup().selected_m_character_id = 1;
             setup?.Invoke(player);
@@ -465,52 +465,6 @@ namespace Game.Tests
         private int VotesOf(string name)
         {
             return host.Server.State.vote_entries.Values.Single().Single(v => v.player_name == name).vote_num;
-        }
-
-        private static string Copy(string from, string to)
-        {
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            return to;
-        }
-
-        /// <summary>
-        /// The data folder of a player registered through the prologue, its tutorial done.
-        /// </summary>
-        public class RegisteredPlayer : IDisposable
-        {
-            public readonly string DataDir;
-
-            public RegisteredPlayer()
-            {
-                using (GameHost first = GameHost.Boot())
-                {
-                    first.Tap("startButton");
-                    first.Wait(3);
-                    first.Tap("TutorialMain/nextButton");
-                    first.Tap("CharacterGroupItem1");
-                    first.Wait(2);
-                    first.Tap("CharacterGroupSelectDetail/okBtn");
-                    first.Tap("ConfirmDlg/container/YesBtn");
-                    first.Wait(5);
-                    first.Type("firstName", "花子");
-                    first.Type("lastName", "山田");
-                    first.Tap("EnterBtn");
-                    first.Tap("TutorialAvatar/okBtn");
-                    first.Wait(8);
-                    PlayerPrefs.SetInt("TUTORIAL_VALUE", TutorialController.getInstance().GetAllTutorialValue());
-                    DataDir = first.DataDir;
-                }
-            }
-
-            public void Dispose()
-            {
-                Directory.Delete(DataDir, true);
-            }
         }
     }
 }

@@ -24,11 +24,16 @@ namespace Game.Tests
     /// Dress-up, avatar snapshots and the album (J19-J21) from MyPage's avatar button and the side menu's album,
     /// against the server stand-in.
     /// </summary>
-    public class AvatarTests : IDisposable
+    public class AvatarTests : IDisposable, IClassFixture<RegisteredPlayer>
     {
-        private static readonly Lazy<string> registered = new Lazy<string>(Register);
+        private readonly RegisteredPlayer registered;
         private GameHost host;
         private bool wasTutorialUser;
+
+        public AvatarTests(RegisteredPlayer registeredPlayer)
+        {
+            registered = registeredPlayer;
+        }
 
         public void Dispose()
         {
@@ -354,10 +359,8 @@ namespace Game.Tests
         // A registered player who has chosen the first character and finished the tutorial, signed in to MyPage.
         private PlayerState ToMyPage(Action<PlayerState> setup)
         {
-            string dataDir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
-            Copy(registered.Value, dataDir);
             BattleSPTimer.GetInstance().Dispose();
-            host = GameHost.Boot(dataDir);
+            host = registered.Boot();
             PlayerPrefs.SetInt("TUTORIAL_VALUE", TutorialController.getInstance().GetAllTutorialValue());
             wasTutorialUser = TutorialController.getInstance().isTutorialUser;
             TutorialController.getInstance().isTutorialUser = false;
@@ -368,41 +371,6 @@ namespace Game.Tests
             host.Wait(5);
             Assert.NotNull(host.FindScript<Game.Main.MyPage.MyPage>());
             return player;
-        }
-
-        private static void Copy(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, to));
-            }
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, to));
-            }
-        }
-
-        // A first run through the registration to MyPage, once for all the tests.
-        private static string Register()
-        {
-            GameHost host = GameHost.Boot();
-            host.Tap("startButton");
-            host.Wait(3);
-            host.Tap("TutorialMain/nextButton");
-            host.Tap("CharacterGroupItem1");
-            host.Wait(2);
-            host.Tap("CharacterGroupSelectDetail/okBtn");
-            host.Tap("ConfirmDlg/container/YesBtn");
-            host.Wait(5);
-            host.Type("firstName", "花子");
-            host.Type("lastName", "山田");
-            host.Tap("EnterBtn");
-            host.Tap("TutorialAvatar/okBtn");
-            host.Wait(8);
-            host.Dispose();
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(host.DataDir, true);
-            return host.DataDir;
         }
     }
 }

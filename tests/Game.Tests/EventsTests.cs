@@ -11,7 +11,6 @@ using Game.Tutorial;
 using GameServer;
 using Host;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -22,20 +21,20 @@ namespace Game.Tests
     /// The event (J30-J34) from MyPage's event banner, against the server stand-in: the entry, the event page, the
     /// event dress-up, battle and ranking, and the event story with its checkpoints and endings.
     /// </summary>
-    public class EventsTests : IDisposable, IClassFixture<EventsTests.RegisteredPlayer>
+    public class EventsTests : IDisposable, IClassFixture<RegisteredPlayer>
     {
         private const int EVENT = 8001;
         private const int HIKARU = 1;
         private const int STAR_DRESS = 8011;
         private const int RUNWAY = 8014;
-        private readonly string registered;
+        private readonly RegisteredPlayer registered;
         private readonly bool wasTutorialUser = TutorialController.getInstance().isTutorialUser;
         private GameHost host;
         private PlayerState player;
 
         public EventsTests(RegisteredPlayer registeredPlayer)
         {
-            registered = registeredPlayer.DataDir;
+            registered = registeredPlayer;
         }
 
         public void Dispose()
@@ -368,7 +367,7 @@ namespace Game.Tests
 
         private void ToMyPage(Action<PlayerState> setup)
         {
-            host = GameHost.Boot(Copy(registered, Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"))));
+            host = registered.Boot();
             player = host.Server.State.players.Values.Single();
             setup(player);
             TutorialController.getInstance().isTutorialUser = false;
@@ -389,52 +388,6 @@ namespace Game.Tests
         private string Text(string path)
         {
             return host.Find(path).GetComponent<Text>().text;
-        }
-
-        private static string Copy(string from, string to)
-        {
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            return to;
-        }
-
-        /// <summary>
-        /// The data folder of a player registered through the prologue, its tutorial done.
-        /// </summary>
-        public class RegisteredPlayer : IDisposable
-        {
-            public readonly string DataDir;
-
-            public RegisteredPlayer()
-            {
-                using (GameHost first = GameHost.Boot())
-                {
-                    first.Tap("startButton");
-                    first.Wait(3);
-                    first.Tap("TutorialMain/nextButton");
-                    first.Tap("CharacterGroupItem1");
-                    first.Wait(2);
-                    first.Tap("CharacterGroupSelectDetail/okBtn");
-                    first.Tap("ConfirmDlg/container/YesBtn");
-                    first.Wait(5);
-                    first.Type("firstName", "花子");
-                    first.Type("lastName", "山田");
-                    first.Tap("EnterBtn");
-                    first.Tap("TutorialAvatar/okBtn");
-                    first.Wait(8);
-                    PlayerPrefs.SetInt("TUTORIAL_VALUE", TutorialController.getInstance().GetAllTutorialValue());
-                    DataDir = first.DataDir;
-                }
-            }
-
-            public void Dispose()
-            {
-                Directory.Delete(DataDir, true);
-            }
         }
     }
 }

@@ -21,18 +21,18 @@ namespace Game.Tests
     /// MyPage, its news and web views, the login bonus and the present box, from the title of a registered
     /// player whose tutorial is done.
     /// </summary>
-    public class MyPageTests : IDisposable, IClassFixture<MyPageTests.RegisteredPlayer>
+    public class MyPageTests : IDisposable, IClassFixture<RegisteredPlayer>
     {
         private const int DRESS_REWARD = 6001;
         private const int SPACE_ITEM_REWARD = 6002;
-        private readonly string registered;
+        private readonly RegisteredPlayer registered;
         private readonly bool wasTutorialUser = TutorialController.getInstance().isTutorialUser;
         private GameHost host;
         private PlayerState player;
 
         public MyPageTests(RegisteredPlayer registeredPlayer)
         {
-            registered = registeredPlayer.DataDir;
+            registered = registeredPlayer;
         }
 
         public void Dispose()
@@ -226,7 +226,7 @@ namespace Game.Tests
 
         private void Boot()
         {
-            host = GameHost.Boot(Copy(registered, Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"))));
+            host = registered.Boot();
             player = host.Server.State.players.Values.Single();
         }
 
@@ -251,52 +251,6 @@ namespace Game.Tests
         private string Text(string path)
         {
             return host.Find(path).GetComponent<Text>().text;
-        }
-
-        private static string Copy(string from, string to)
-        {
-            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            return to;
-        }
-
-        /// <summary>
-        /// The data folder of a player registered through the prologue, its tutorial done.
-        /// </summary>
-        public class RegisteredPlayer : IDisposable
-        {
-            public readonly string DataDir;
-
-            public RegisteredPlayer()
-            {
-                using (GameHost first = GameHost.Boot())
-                {
-                    first.Tap("startButton");
-                    first.Wait(3);
-                    first.Tap("TutorialMain/nextButton");
-                    first.Tap("CharacterGroupItem1");
-                    first.Wait(2);
-                    first.Tap("CharacterGroupSelectDetail/okBtn");
-                    first.Tap("ConfirmDlg/container/YesBtn");
-                    first.Wait(5);
-                    first.Type("firstName", "花子");
-                    first.Type("lastName", "山田");
-                    first.Tap("EnterBtn");
-                    first.Tap("TutorialAvatar/okBtn");
-                    first.Wait(8);
-                    PlayerPrefs.SetInt("TUTORIAL_VALUE", TutorialController.getInstance().GetAllTutorialValue());
-                    DataDir = first.DataDir;
-                }
-            }
-
-            public void Dispose()
-            {
-                Directory.Delete(DataDir, true);
-            }
         }
     }
 }

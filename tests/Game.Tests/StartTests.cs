@@ -129,18 +129,10 @@ namespace Game.Tests
             return host.Find(path).GetComponent<Text>().text;
         }
 
-        // First run: system info, downloads, master data and the first prologue; the team and its characters;
-        // registration, sign-in, the group made and the second prologue lead to the name entry.
+        // The first run to the name entry, which is then shown.
         private void ToNameEntry()
         {
-            host.Tap("startButton");
-            host.Wait(3);
-            host.Tap("TutorialMain/nextButton");
-            host.Tap("CharacterGroupItem1");
-            host.Wait(2);
-            host.Tap("CharacterGroupSelectDetail/okBtn");
-            host.Tap("ConfirmDlg/container/YesBtn");
-            host.Wait(5);
+            Registration.ToNameEntry(host);
             Assert.NotNull(host.Find("NameEntry"));
         }
 
@@ -149,11 +141,7 @@ namespace Game.Tests
         {
             host = GameHost.Boot();
             ToNameEntry();
-            host.Type("firstName", "花子");
-            host.Type("lastName", "山田");
-            host.Tap("EnterBtn");
-            host.Tap("TutorialAvatar/okBtn");
-            host.Wait(8);
+            Registration.EnterName(host);
             string dataDir = host.DataDir;
             host.Dispose();
             return dataDir;

@@ -242,19 +242,7 @@ namespace Game.Tests
         private void Register()
         {
             host = GameHost.Boot();
-            host.Tap("startButton");
-            host.Wait(3);
-            host.Tap("TutorialMain/nextButton");
-            host.Tap("CharacterGroupItem1");
-            host.Wait(2);
-            host.Tap("CharacterGroupSelectDetail/okBtn");
-            host.Tap("ConfirmDlg/container/YesBtn");
-            host.Wait(5);
-            host.Type("firstName", "花子");
-            host.Type("lastName", "山田");
-            host.Tap("EnterBtn");
-            host.Tap("TutorialAvatar/okBtn");
-            host.Wait(8);
+            Registration.Register(host);
             player = host.Server.State.players.Values.Single();
         }
 
