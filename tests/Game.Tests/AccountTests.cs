@@ -365,7 +365,6 @@ namespace Game.Tests
         {
             host = registered.Boot();
             player = host.Server.State.players.Values.Single();
-            player.CurrentGroup().selected_m_character_id = 1;
             setup?.Invoke(player);
             TutorialController.getInstance().isTutorialUser = false;
             host.Tap("startButton");

@@ -356,7 +356,7 @@ namespace Game.Tests
             host.Wait(2);
         }
 
-        // A registered player who has chosen the first character and finished the tutorial, signed in to MyPage.
+        // A registered player (its new story with the first character selected) who has finished the tutorial, signed in to MyPage.
         private PlayerState ToMyPage(Action<PlayerState> setup)
         {
             BattleSPTimer.GetInstance().Dispose();
@@ -365,7 +365,6 @@ namespace Game.Tests
             wasTutorialUser = TutorialController.getInstance().isTutorialUser;
             TutorialController.getInstance().isTutorialUser = false;
             PlayerState player = host.Server.State.players.Values.Single();
-            player.CurrentGroup().selected_m_character_id = 1;
             setup(player);
             host.Tap("startButton");
             host.Wait(5);

@@ -217,7 +217,6 @@ namespace Game.Tests
             wasTutorialUser = TutorialController.getInstance().isTutorialUser;
             TutorialController.getInstance().isTutorialUser = false;
             PlayerState player = host.Server.State.players.Values.Single();
-            player.CurrentGroup().selected_m_character_id = 1;
             setup(player);
             host.Tap("startButton");
             host.Wait(5);

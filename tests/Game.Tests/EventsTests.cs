@@ -47,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void J30_TheBannerEntersTheEventWithACharacterAndItsPageShowsPointsDatesWebPagesAndTakesASnapshotTheAlbumShows()
         {
-            ToMyPage(p => p.CurrentGroup().selected_m_character_id = 1);
+            ToMyPage(p => { });
             host.Tap("MyPage/pickupBanner/button");
             host.Wait(2);
             Assert.EndsWith("/event/8001_after.html", Url());

@@ -412,9 +412,12 @@ namespace Game.Tests
             wasTutorialUser = TutorialController.getInstance().isTutorialUser;
             TutorialController.getInstance().isTutorialUser = false;
             player = host.Server.State.players.Values.Single();
-            player.CurrentGroup().selected_m_character_id = selected;
             CurrentPlayerCharacterGroupProgress progress = player.CurrentProgress();
-            progress.m_chapter_group_id = selected == 0 ? progress.m_chapter_group_id : 3;
+            if (selected != 0)
+            {
+                player.CurrentGroup().selected_m_character_id = selected;
+                progress.m_chapter_group_id = 3;
+            }
             progress.m_chapter_id = mChapterId;
             progress.m_scenario_id = mScenarioId;
             progress.chapter_status = chapterStatus;

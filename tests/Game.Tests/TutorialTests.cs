@@ -178,7 +178,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("BGM_VOLUME", 20);
             PlayerPrefs.SetInt("SE_VOLUME", 80);
             PlayerPrefs.SetInt("VOICE_VOLUME", 30);
-            Restart(p => p.CurrentGroup().selected_m_character_id = 1);
+            Restart();
             Assert.Equal((0.2f, true), Sound("mypage"));
 
             host.Tap("MyPage/BattleButton");

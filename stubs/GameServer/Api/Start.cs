@@ -84,8 +84,8 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// a new story: the group's characters, its progress (the group's common part, no character chosen yet)
-        /// and its save slot; it becomes the current one
+        /// a new story: the group's characters (its first one selected, as the game always has one), its progress
+        /// (the group's common part, no route chosen yet) and its save slot; it becomes the current one
         /// </summary>
         [Api(APIs.CHARACTER_GROUP_CREATE)]
         public static object CharacterGroupCreate(Request request)
@@ -116,6 +116,7 @@ namespace GameServer.Api
                 playerCharacter.making_m_avatar_material_id = Master.Int(character, "making_m_avatar_material_id");
                 group.player_character_list.Add(playerCharacter);
             }
+            group.selected_m_character_id = group.player_character_list.Select(c => c.m_character_id).FirstOrDefault();
             group.background_m_avatar_material_id = DefaultAvatar(request, player, BACKGROUND_ITEM_TYPE);
             group.logo_m_avatar_material_id = DefaultAvatar(request, player, LOGO_ITEM_TYPE);
             group.effect_m_avatar_material_id = DefaultAvatar(request, player, EFFECT_ITEM_TYPE);
@@ -194,8 +195,8 @@ namespace GameServer.Api
         }
 
         /// <summary>
-        /// the story button: the character select while none is chosen, the chapter being read, or the next
-        /// chapter (for a ticket: a free one first)
+        /// the story button: the character select while the chapter group is the common one (no route chosen),
+        /// the chapter being read, or the next chapter (for a ticket: a free one first)
         /// </summary>
         [Api(APIs.SCENARIO_START)]
         public static object ScenarioStart(Request request)
@@ -209,7 +210,7 @@ namespace GameServer.Api
                 answer.API_INFO.is_error = true;
                 return answer;
             }
-            if (group.selected_m_character_id == 0)
+            if (Master.Int(request.Master.Row("m_chapter_group", progress.m_chapter_group_id), "m_character_id") == 0)
             {
                 answer.API_INFO.is_character_select = true;
             }
