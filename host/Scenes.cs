@@ -178,6 +178,7 @@ namespace Host
             new[] { "NameEntry/unavailableBtn", "NameEntry/EnterBtn" },
             new[] { "BeforeLoginCheckDlg/checkBtnNotActive", "BeforeLoginCheckDlg/checkNumBtn" },
             new[] { "AvatarSellPopup/diableBtn", "AvatarSellPopup/sellBtn" },
+            new[] { "ScenarioContinuePage", "ScenarioContainer/menuButton" },
         };
 
         // Sliders that a prefab's inspector sets up: prefab path, the slider's part, its maximum, the method of the

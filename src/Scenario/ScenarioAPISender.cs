@@ -42,7 +42,7 @@ namespace Game.Scenario
         private void BELScenarioEndCompleteHandler(bool success, object obj)
         {
             belResponse = obj as BELResponse;
-            if (success)
+            if (success && Main.StoryPage.TicketCheck.isReadScenario)
             {
                 ScenarioController.GetInstance().isShowChapterBonus = true;
                 if (belResponse.API_INFO.is_last_chapter)

@@ -102,6 +102,11 @@ namespace Game.Scenario
 				case ScenarioEntrance.CharacterGroupSelect:
 					scenarioEntrancePath = "Game/Prologue/Prefab/";
 					break;
+
+				case ScenarioEntrance.SECRETSCENARIO:
+					// back to the page the secret list was opened from
+					entrance = ScenarioEntrance.None;
+					break;
 			}
 
 			if (entrance != ScenarioEntrance.None)

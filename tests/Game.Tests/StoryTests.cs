@@ -38,10 +38,10 @@ namespace Game.Tests
         [Fact]
         public void J12_ATicketStartsTheNextChapterWhoseFilesPlayOneAfterTheOtherToTheCheckpointAfterIt()
         {
-            ToMyPage(4, 4);
+            ToMyPage(1001, 4);
             host.Tap("MyPage/scenarioButton");
             host.Wait(1);
-            Assert.Equal("第2章", Text("TicketCheck/process"));
+            Assert.Equal("第3章", Text("TicketCheck/process"));
 
             Assert.True(host.Tap("TicketCheck/container/TicketUseBtn"));
             host.Wait(5);
@@ -103,6 +103,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 2003 }, player.player_album_scenario_info_list.Select(i => i.m_album_scenario_detail_id));
             Assert.Null(host.Find("StoryResult"));
             Assert.NotNull(host.Find("TicketCheck/container/TicketUseBtn"));
+            Assert.Equal("第2章", Text("TicketCheck/process"));
         }
 
         [Fact]
@@ -182,6 +183,7 @@ namespace Game.Tests
             Assert.Equal(0, player.CurrentProgress().m_check_point_id);
             Assert.Equal(10, Ren().favor_point);
             Assert.Equal("10%", Text("StoryResult/charaFavorValue"));
+            Assert.Equal("親密度が10%アップ！", Text("StoryResult/upFavorText"));
         }
 
         [Fact]
@@ -219,7 +221,15 @@ namespace Game.Tests
         [Fact]
         public void J16_ASecretOpensWhenItsPartIsWornAndPlaysButOneWhoseFavorAndFansAreShortStaysLocked()
         {
-            ToMyPage(1002, 1005, setup: p => { Wear(p, 1002); Ren(p).body_m_avatar_material_id = 1002; });
+            ToMyPage(1002, 1005, setup: p => p.player_item_list.Add(new PlayerItem { id = 9102, m_avatar_material_id = 1002, item_type = 10, num = 1 }));
+            host.Tap("MyPage/avatarButton");
+            host.Wait(2);
+            host.Tap("avatarMakingThumb_1002");
+            host.Tap("Avatar/saveBtn");
+            host.Wait(1);
+            host.Tap("ConfirmDlg/container/YesBtn");
+            host.Tap("Avatar/backBtn");
+            host.Wait(2);
             host.Tap("MyPage/ReadMoreStory/secretBtn");
             host.Wait(1);
             SecretScenarioThumb[] thumbs = UnityEngine.Object.FindObjectsOfType<SecretScenarioThumb>();

@@ -16,7 +16,8 @@ namespace Game.Main.Prologue
     /// (CharacterGroupSelect, CHARACTER_GROUP_CREATE), the next part of the prologue is played and the player
     /// signs in to the main scene. A new player (no device id yet) is registered (auth) before the group is made.
     /// RegisterStep2 plays the prologue on from the label it was left at, RegisterStep3 starts at the choice.
-    /// With a selectCharacterHandler, the caller goes on after the prologue scenario.
+    /// With a selectCharacterHandler, the caller goes on after the prologue scenario; without, a group prologue
+    /// (a player who has a name) plays the last part of the prologue after the group is made and signs in.
     /// </summary>
     public class ProloguePage : MonoBehaviour
     {
@@ -28,8 +29,11 @@ namespace Game.Main.Prologue
 
         private int selectedCharacterGroupId;
 
+        private PrologueType prologueType;
+
         public void SetData(PrologueType prologueType)
         {
+            this.prologueType = prologueType;
             switch (prologueType)
             {
                 case PrologueType.RegisterStep1:
@@ -115,7 +119,11 @@ namespace Game.Main.Prologue
 
         private void CreateComplete(bool succeed, object obj)
         {
-            if (succeed)
+            if (succeed && prologueType == PrologueType.GroupPrologue)
+            {
+                ScenarioController.GetInstance().PlaySingle(PROLOGUE_SCENARIO_TYPE, Constants.PROLOGUE_SCENARIO_NAME, new List<string>(Constants.PROLOGUE_SCENARIO_3), ScenarioEntrance.None, SignInAfterName, false);
+            }
+            else if (succeed)
             {
                 ScenarioController.GetInstance().PlaySingle(PROLOGUE_SCENARIO_TYPE, Constants.PROLOGUE_SCENARIO_NAME, new List<string>(Constants.PROLOGUE_SCENARIO_2), ScenarioEntrance.NameEntry, null, false);
             }

@@ -15,7 +15,13 @@ namespace Game.Main.StoryPage {
         }
 
         void FavorUpBtnOnClickHandler() {
-            GameObjectFactory.Create("Game/Main/StoryPage/Prefab/FavorUpItemDlg", SceneConstant.UIContainer.transform);
+            foreach (var item in Common.Api.Model.BELLocalPlayerData.GetBELPlayerItemFromMItem()) {
+                if (item.item_type == 105 && item.num > 0) {
+                    GameObjectFactory.Create("Game/Main/StoryPage/Prefab/FavorUpItemDlg", SceneConstant.UIContainer.transform).GetComponent<FavorUpItemDlg>().SetData(item);
+                    return;
+                }
+            }
+            GameObjectFactory.Create("Game/Main/StoryPage/Prefab/ExpUpLackDlg", SceneConstant.UIContainer.transform);
         }
 
         void SecretBtnOnClickHandler() {

@@ -21,7 +21,8 @@ namespace GameServer.Api
         private const int BACKGROUND_ITEM_TYPE = 16;
 
         /// <summary>
-        /// the parts the player wears from now on (no two on one layer) and the character who wears them
+        /// the parts the player wears from now on (no two on one layer) and the character who wears them: its body,
+        /// face and hair are the parts worn of those kinds, else its own
         /// </summary>
         [Api(APIs.AVATAR_EDIT)]
         public static object Edit(Request request)
@@ -44,6 +45,11 @@ namespace GameServer.Api
             player.player_avatar_list.Clear();
             player.player_avatar_list.AddRange(items.Select(i => new PlayerAvatar { id = request.State.NewId(), player_item_id = i.id }));
             group.selected_m_character_id = mCharacterId;
+            PlayerCharacter character = group.SelectedPlayerCharacter();
+            JObject mCharacter = request.Master.Row("m_character", mCharacterId);
+            character.body_m_avatar_material_id = Worn(player, BODY_ITEM_TYPE, Master.Int(mCharacter, "body_m_avatar_material_id"));
+            character.face_m_avatar_material_id = Worn(player, FACE_ITEM_TYPE, Master.Int(mCharacter, "face_m_avatar_material_id"));
+            character.making_m_avatar_material_id = Worn(player, MAKE_ITEM_TYPE, Master.Int(mCharacter, "making_m_avatar_material_id"));
             return answer;
         }
 

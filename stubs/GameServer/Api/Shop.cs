@@ -19,6 +19,7 @@ namespace GameServer.Api
         private const int ADULT = 3;
         private const int RECEIPT_OK = 1;
         private const int RECEIPT_INVALID = 3;
+        private const int RESTART_TICKET_NUM = 5;
 
         /// <summary>
         /// num times the shop row: paid in coins (free coins first) or money, its items (add_num each) and avatar
@@ -180,7 +181,8 @@ namespace GameServer.Api
 
         /// <summary>
         /// a story slot to begin anew: with a new-story item (used up here) the next group made takes a new slot;
-        /// without, the slot itself waits for a new group (is_reset)
+        /// without, the slot itself waits for a new group (is_reset) and the player gets the scenario tickets that
+        /// MyPage's restart dialog promises
         /// </summary>
         [Api(APIs.CHARACTER_GROUP_RESET)]
         public static object CharacterGroupReset(Request request)
@@ -202,6 +204,7 @@ namespace GameServer.Api
             else
             {
                 group.is_reset = true;
+                player.player.player_login_info.ticket_num += RESTART_TICKET_NUM;
             }
             answer.UPDATE_INFO = new UpdateInfoData();
             answer.UPDATE_INFO.player = player.player;

@@ -225,7 +225,7 @@ namespace GameServer.Api
             else
             {
                 List<JObject> chapters = Chapters(request.Master, progress.m_chapter_group_id);
-                JObject chapter = chapters.FirstOrDefault(c => progress.m_chapter_id == 0 || Master.Int(c, "chapter_index") > Master.Int(request.Master.Row("m_chapter", progress.m_chapter_id), "chapter_index"));
+                JObject chapter = progress.m_ending_id != 0 ? null : progress.m_chapter_id == 0 ? chapters.FirstOrDefault() : request.Master.Row("m_chapter", progress.m_chapter_id);
                 if (chapter != null && request.Bool("is_consume_ticket") && !UseTicket(player))
                 {
                     answer.API_INFO.is_error = true;

@@ -66,6 +66,10 @@ namespace GameServer.Api
                 {
                     progress.m_check_point_id = FINAL_CHECK_POINT;
                 }
+                else
+                {
+                    NextChapter(master, progress);
+                }
                 answer.API_INFO.scenario_check_point = CheckPoint(master, progress.m_check_point_id);
             }
             answer.UPDATE_INFO = player.UpdateInfo();
@@ -126,7 +130,9 @@ namespace GameServer.Api
             AddFavor(master, selected, Master.Int(key, "up_favor_point"));
             answer.API_INFO.favor_up_point = selected.got_favor_point;
             answer.API_INFO.is_favor_up = selected.got_favor_point > 0;
+            selected.got_favor_point = 0;
             progress.m_check_point_id = 0;
+            NextChapter(master, progress);
             answer.UPDATE_INFO = Update(player);
             answer.UPDATE_INFO.player_album_cg_info_list = player.player_album_cg_info_list;
             answer.UPDATE_INFO.player_album_scenario_info_list = player.player_album_scenario_info_list;
@@ -368,6 +374,15 @@ namespace GameServer.Api
             JObject choice = master.Rows("m_scenario_choice").FirstOrDefault(c => Master.Int(c, "m_scenario_id") == mScenarioId);
             return master.Rows("m_scenario_choice_detail").Where(d => choice != null && Master.Int(d, "m_scenario_choice_id") == Master.Int(choice, "id"))
                 .Select(d => { ScenarioChoice c = d.ToObject<ScenarioChoice>(); c.m_scenario_choice_detail_id = Master.Int(d, "id"); return c; }).ToList();
+        }
+
+        /// <summary>
+        /// the chapter after the one read is the one to read next (a ticket begins it)
+        /// </summary>
+        private static void NextChapter(Master master, CurrentPlayerCharacterGroupProgress progress)
+        {
+            JObject read = master.Row("m_chapter", progress.m_chapter_id);
+            progress.m_chapter_id = Master.Int(Start.Chapters(master, progress.m_chapter_group_id).FirstOrDefault(c => Master.Int(c, "chapter_index") > Master.Int(read, "chapter_index")), "id");
         }
 
         private static void AddFavor(Master master, PlayerCharacter character, int point)

@@ -43,6 +43,7 @@ namespace Game.Common.Api.BusinessEntities
 
 				PlayerDataSetter.SetPlayerAlbumCGInfoDictionary (belResponse.UPDATE_INFO.player_album_cg_info_list);
 				PlayerDataSetter.SetPlayerAlbumScenarioInfoDictionary (belResponse.UPDATE_INFO.player_album_scenario_info_list);
+				PlayerSenceData.favorUpPoint = belResponse.API_INFO.favor_up_point;
 
 			}
 
