@@ -1,6 +1,6 @@
 // Stand-in for the game's resource server: the version file (a header, then "asset bundle name,hash" a bundle),
-// the asset bundles named by AssetBundleName (a few bytes each: the engine stand-in gives blank assets from any
-// bundle file) and the scenario files under utagefiles/.
+// the asset bundles named by AssetBundleName (a few bytes each, which change with the state's resource version:
+// the engine stand-in gives blank assets from any bundle file) and the scenario files under utagefiles/.
 using System;
 using System.Linq;
 using System.Security.Cryptography;
@@ -20,14 +20,14 @@ namespace GameServer
         {
             if (path == RESOURCES_DIR + VERSION_FILE)
             {
-                return VersionFile();
+                return VersionFile(server.State.resource_version);
             }
             if (path.StartsWith(RESOURCES_DIR) && path.EndsWith(ASSET_BUNDLE_EXTENSION))
             {
                 string name = path.Substring(RESOURCES_DIR.Length, path.Length - RESOURCES_DIR.Length - ASSET_BUNDLE_EXTENSION.Length);
                 if (Enum.GetNames(typeof(AssetBundleName)).Contains(name))
                 {
-                    return AssetBundle(name);
+                    return AssetBundle(name, server.State.resource_version);
                 }
             }
             if (path.StartsWith(Api.MyPage.WEBVIEW_DIR))
@@ -41,17 +41,25 @@ namespace GameServer
             throw new ApiError(404, "no file " + path);
         }
 
-        public static byte[] AssetBundle(string name)
+        public static byte[] AssetBundle(string name, int version)
         {
-            return Encoding.UTF8.GetBytes("AssetBundle " + name);
+            return Encoding.UTF8.GetBytes("AssetBundle " + name + " " + version);
         }
 
-        public static byte[] VersionFile()
+        /// <summary>
+        /// the resource version as the client sends it (Resource-Version): the version file's MD5
+        /// </summary>
+        public static string Version(State state)
+        {
+            return Convert.ToHexString(MD5.HashData(VersionFile(state.resource_version))).ToLower();
+        }
+
+        public static byte[] VersionFile(int version)
         {
             StringBuilder text = new StringBuilder("name,hash\n");
             foreach (string name in Enum.GetNames(typeof(AssetBundleName)))
             {
-                text.Append(name).Append(',').Append(Convert.ToHexString(MD5.HashData(AssetBundle(name))).ToLower()).Append('\n');
+                text.Append(name).Append(',').Append(Convert.ToHexString(MD5.HashData(AssetBundle(name, version))).ToLower()).Append('\n');
             }
             return Encoding.UTF8.GetBytes(text.ToString());
         }

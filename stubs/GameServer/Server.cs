@@ -1,6 +1,7 @@
 // Stand-in for the game's server: an HTTP listener on 127.0.0.1 answering the API paths that the game's APIs
 // constants name (handlers marked [Api] in Api/*.cs), the resource files (resources/: the version file and
-// the asset bundles; utagefiles/) and the KPI reports, from its master data and its state file.
+// the asset bundles; utagefiles/) and the KPI reports, from its master data and its state file (read again when
+// edited while it runs); the restart codes (system_code) from their causes in the state.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,7 @@ namespace GameServer
         private readonly Dictionary<string, Func<Request, object>> routes = new Dictionary<string, Func<Request, object>>();
         private readonly HashSet<string> apiPaths;
         private HttpListener listener;
+        private DateTime stateWritten;
 
         public State State;
         public Master Master;
@@ -35,11 +37,6 @@ namespace GameServer
         public bool Offline { get; set; }
 
         /// <summary>
-        /// tests: the next API answer carries this system code instead of its data (205/208/211/406 restart the game)
-        /// </summary>
-        public int NextErrorCode;
-
-        /// <summary>
         /// the server's clock (unix seconds); the host may set the game's clock here
         /// </summary>
         public Func<int> Clock = () => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -49,6 +46,7 @@ namespace GameServer
             Directory.CreateDirectory(stateDir);
             statePath = Path.Combine(stateDir, "state.json");
             State = File.Exists(statePath) ? Json.Read<State>(File.ReadAllText(statePath)) : new State();
+            stateWritten = File.GetLastWriteTimeUtc(statePath);
             Master = new Master(Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "master.json"));
             apiPaths = new HashSet<string>(typeof(APIs).GetFields().Select(f => (string)f.GetValue(null)));
             foreach (MethodInfo method in typeof(Server).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static)))
@@ -162,6 +160,12 @@ namespace GameServer
             {
                 throw new ApiError(404, "no API " + path);
             }
+            // the state file edited while the server runs is read again
+            if (File.GetLastWriteTimeUtc(statePath) != stateWritten)
+            {
+                State = Json.Read<State>(File.ReadAllText(statePath));
+                stateWritten = File.GetLastWriteTimeUtc(statePath);
+            }
             Request request = new Request();
             request.Server = this;
             request.State = State;
@@ -174,20 +178,36 @@ namespace GameServer
             request.Player = State.Find(request.Uuid, request.DeviceId);
 
             object answer;
-            int systemCode = 0;
-            if (NextErrorCode != 0 && apiPaths.Contains(path))
+            int systemCode = apiPaths.Contains(path) ? SystemCode(request, headers["Resource-Version"]) : 0;
+            if (systemCode != 0)
             {
-                systemCode = NextErrorCode;
-                NextErrorCode = 0;
                 answer = request.Answer();
             }
             else
             {
                 answer = handler(request);
                 File.WriteAllText(statePath, Json.Write(State, true));
+                stateWritten = File.GetLastWriteTimeUtc(statePath);
             }
             SystemInfo(answer, request, systemCode);
             return answer;
+        }
+
+        /// <summary>
+        /// the codes that restart the game, from their causes: 208 to a device whose player has moved to another
+        /// (DEVICE_MIGRATION), 205 to a client whose resource version is not the server's
+        /// </summary>
+        private int SystemCode(Request request, string resourceVersion)
+        {
+            if (State.migrated_devices.Contains(request.DeviceId))
+            {
+                return 208;
+            }
+            if (!string.IsNullOrEmpty(resourceVersion) && resourceVersion != Resources.Version(State))
+            {
+                return 205;
+            }
+            return 0;
         }
 
         /// <summary>

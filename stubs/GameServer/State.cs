@@ -1,4 +1,5 @@
-// Stand-in for the game's server: what it keeps (players by uuid, KPI reports), saved as JSON in its state folder.
+// Stand-in for the game's server: what it keeps (players by uuid, KPI reports, the resource version, the devices
+// migrated away), saved as JSON in its state folder.
 // A player is kept in the game's own model classes, the way the answers carry it.
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,10 @@ namespace GameServer
         // the serial codes used; the entrants of each vote ranking with their votes
         public List<string> used_serial_codes = new List<string>();
         public Dictionary<int, List<VoteRanking>> vote_entries = new Dictionary<int, List<VoteRanking>>();
+        // the resources' version (the asset bundles and the version file change with it, Resources.cs); the device
+        // ids whose player has moved to another device (DEVICE_MIGRATION)
+        public int resource_version;
+        public List<string> migrated_devices = new List<string>();
 
         public int NewId()
         {

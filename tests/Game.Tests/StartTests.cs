@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Game.Api.Model.PlayerSignIn;
+using Game.Common.CommonConstants;
 using Game.Common.Language;
 using Game.Main.Prologue;
 using Host;
@@ -21,6 +22,8 @@ namespace Game.Tests
         {
             host.Dispose();
             Directory.Delete(host.DataDir, true);
+            // the client's resource version header outlives its host (J3 leaves a raised one)
+            ConstantsManager.GetInstance().RESOURCE_VERSION = null;
         }
 
         [Fact]
@@ -75,9 +78,9 @@ namespace Game.Tests
             host = GameHost.Boot(Register());
             host.Tap("startButton");
             host.Wait(5);
-            host.Server.NextErrorCode = 406;
+            host.Server.State.resource_version++;
             host.Wait(61);
-            Assert.Equal(LanguageJP.LOGIN_TIMEOUT_TITILE, Text("ConfirmDlg/title"));
+            Assert.Equal(LanguageJP.RESOURCE_UPDATE_TITLE, Text("ConfirmDlg/title"));
 
             host.Tap("ConfirmDlg/container/YesBtn");
             host.Wait(5);
@@ -85,6 +88,10 @@ namespace Game.Tests
             Assert.True(GameHost.TitleUp());
             Assert.Null(host.Find("HeaderContainer"));
             Assert.Null(host.FindScript<Game.Main.MyPage.MyPage>());
+            host.Tap("startButton");
+            host.Wait(5);
+            Assert.NotNull(host.FindScript<Game.Main.MyPage.MyPage>());
+            Assert.Equal(GameServer.Resources.Version(host.Server.State), Game.Util.AppSystemInfo.HashCodeForVersionFile);
         }
 
         [Fact]

@@ -77,7 +77,8 @@ namespace GameServer.Api
 
         /// <summary>
         /// the player of the migration code and password moves to the asking device with its tutorial value: it
-        /// gets a new device id (the old device no longer signs in); the device's next uuid takes it over (State.Find)
+        /// gets a new device id (the old device is answered 208 from then on); the device's next uuid takes it over
+        /// (State.Find)
         /// </summary>
         [Api(APIs.DEVICE_MIGRATION)]
         public static object Migration(Request request)
@@ -91,6 +92,7 @@ namespace GameServer.Api
                 answer.API_INFO.is_error = true;
                 return answer;
             }
+            request.State.migrated_devices.Add(player.player.device_id);
             player.player.device_id = Guid.NewGuid().ToString("N");
             answer.API_INFO.device_id = player.player.device_id;
             answer.API_INFO.tutorial_status = player.tutorial_status;

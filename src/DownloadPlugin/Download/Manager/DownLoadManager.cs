@@ -123,6 +123,7 @@ namespace Game.DownloadPlugin.Download.Manager
             FileManager.WriteAllBytes(FileManager.PathFormat(VERSION_FILE), versionFileBytes);
             FileManager.DeleteFile(FileManager.PathFormat(VERSION_FILE_NEW));
             AppSystemInfo.HashCodeForVersionFile = AppSystemInfo.ResFileVersionInfoHashCode;
+            Game.Common.CommonConstants.ConstantsManager.GetInstance().RESOURCE_VERSION = AppSystemInfo.HashCodeForVersionFile;
             if (AssetBundleDownloadComplete != null)
             {
                 AssetBundleDownloadComplete();
