@@ -140,6 +140,7 @@ namespace Game.Tests
 
             Assert.Equal(LanguageJP.ITEM_USE_USERSUCCEED_COMMON_TITLE, Text("ConfirmDlg/title"));
             Assert.Equal(50, player.player.player_login_info.sp);
+            Assert.Equal("50/100", Text("Header/spNum"));
             Assert.Equal(0, player.player_item_list.Single(i => i.m_item_id == 2).num);
             host.Tap("ConfirmDlg/container/YesBtn");
             TapAndWait(Opponents()[0].button.gameObject);

@@ -46,6 +46,7 @@ namespace Game.Common.Api.BusinessEntities
             PlayerDataSetter.SetPlayerAlbumVoiceScenarioInfoDictionary(res.UPDATE_INFO.player_album_voice_scenario_info_list);
 
             SceneConstant.sceneContainer.header.SetAndRefreshPlayerName();
+            SceneConstant.sceneContainer.header.SPUpdate();
 
 
             functionDel(!res.API_INFO.is_error, obj);
