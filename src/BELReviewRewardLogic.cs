@@ -1,6 +1,7 @@
 using UnityEngine;
 using LitJson;
 using Game.Common.Api.Model;
+using Game.Common.Data;
 
 /// <summary>
 /// レビュー／レート報酬を受け取るAPI
@@ -22,5 +23,15 @@ public class BELReviewRewardLogic : Game.Common.Api.BusinessEntities.BELGeneralA
 
 	public override void UpdateLocalDataAndCallDelegateFunction (object obj)
 	{
+		BELResponse belResponse = obj as BELResponse;
+
+		if (!belResponse.API_INFO.is_error) {
+			PlayerDataSetter.SetPresentBoxDictionary (belResponse.UPDATE_INFO.present_box_list);
+			PlayerDataSetter.SetPresentBoxCount (belResponse.UPDATE_INFO.present_box_count);
+		}
+
+		if (functionDel != null) {
+			functionDel (!belResponse.API_INFO.is_error, obj);
+		}
 	}
 }

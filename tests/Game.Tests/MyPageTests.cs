@@ -80,6 +80,9 @@ namespace Game.Tests
             Assert.Single(player.present_box_list, p => p.m_reward_id == DRESS_REWARD);
             Assert.Equal(new[] { NetConstants.AppUpdateURL, NetConstants.AppUpdateURL }, Engine.OpenedURLs);
             Assert.Null(host.Find("WebViewDlg"));
+            host.Tap("MyPage/presentButton");
+            host.Wait(1);
+            Assert.Contains(host.Find("PresentBoxTemp/grid").GetComponentsInChildren<Text>(), t => t.text == "レビューで衣装をプレゼント");
         }
 
         [Fact]
