@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Game.Common.Net;
@@ -124,14 +125,14 @@ namespace Host
             return FindActive(nameOrPath, false);
         }
 
-        // The last (topmost) active object with this name, or whose path ends with this path; a tappable one first.
+        // The last (topmost) active object whose path (numbered as Paths numbers it) is this name or path or ends
+        // with it; a tappable one first.
         private static GameObject FindActive(string nameOrPath, bool tappable)
         {
             GameObject found = null;
-            foreach (GameObject go in ActiveObjects(null))
+            foreach ((GameObject go, string path) in Paths())
             {
-                string path = PathOf(go);
-                if (go.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath))
+                if (path == nameOrPath || path.EndsWith("/" + nameOrPath))
                 {
                     if (found == null || !tappable || PointerInput.IsTappable(go) || !PointerInput.IsTappable(found))
                     {
@@ -154,21 +155,22 @@ namespace Host
         }
 
         /// <summary>
-        /// The active UI: each object that shows a text, takes typing or takes a tap, by its path.
+        /// The active UI: each object that shows a text, takes typing, takes a tap or plays a sound, by its path.
         /// </summary>
         public string Show()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (GameObject go in ActiveObjects(null))
+            foreach ((GameObject go, string path) in Paths())
             {
                 Text text = Script<Text>(go);
                 InputField input = Script<InputField>(go);
                 bool tappable = CanTap(go);
-                if ((text == null || text.text == "") && input == null && !tappable)
+                AudioSource[] sounds = Array.FindAll(go.GetComponents<AudioSource>(), s => s.isPlaying);
+                if ((text == null || text.text == "") && input == null && !tappable && sounds.Length == 0)
                 {
                     continue;
                 }
-                sb.Append(PathOf(go));
+                sb.Append(path);
                 if (text != null && text.text != "")
                 {
                     sb.Append("  \"").Append(text.text.Replace("\n", "\\n")).Append('"');
@@ -180,6 +182,11 @@ namespace Host
                 if (tappable)
                 {
                     sb.Append("  [tap]");
+                }
+                foreach (AudioSource sound in sounds)
+                {
+                    sb.Append("  [sound \"").Append(sound.clip == null ? "" : sound.clip.name).Append("\" volume ")
+                        .Append(sound.volume.ToString(CultureInfo.InvariantCulture)).Append(sound.loop ? " loop]" : "]");
                 }
                 sb.Append('\n');
             }
@@ -266,6 +273,26 @@ namespace Host
         {
             T[] found = go.GetComponents<T>();
             return found.Length > 0 ? found[0] : null;
+        }
+
+        // The active objects by their paths, depth first; the second and later objects of one path carry their
+        // number ("A/B#2"), and so do the paths of their parts ("A/B#2/C").
+        private static List<(GameObject, string)> Paths()
+        {
+            List<(GameObject, string)> list = new List<(GameObject, string)>();
+            Dictionary<Transform, string> paths = new Dictionary<Transform, string>();
+            Dictionary<string, int> counts = new Dictionary<string, int>();
+            foreach (GameObject go in ActiveObjects(null))
+            {
+                Transform parent = go.transform.parent;
+                string path = parent == null ? go.name : paths[parent] + "/" + go.name;
+                int count;
+                counts.TryGetValue(path, out count);
+                counts[path] = ++count;
+                paths[go.transform] = path = count > 1 ? path + "#" + count : path;
+                list.Add((go, path));
+            }
+            return list;
         }
 
         private static string PathOf(GameObject go)

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Game.Common.Scene;
+using Game.Common.Scroll;
 using Game.Main;
 using Game.Scenario;
 using Game.Startup;
@@ -109,6 +110,16 @@ namespace Host
             ("Game/Main/MyPage/Prefab/HeaderContainer", typeof(Game.Common.Module.Header)),
         };
 
+        // Scripts that a prefab's parts carry (what a GetComponent on the part finds): prefab path, the part (empty:
+        // the prefab's root), the script.
+        public static readonly (string, string, Type)[] PartScripts =
+        {
+            ("Game/Main/MyPage/Prefab/MyPage", "", typeof(Game.Main.MyPage.InformationTask)),
+            ("Game/Main/MyPage/Prefab/MyPage", "newsContainer", typeof(Game.Main.MyPage.InformationUnit)),
+            ("Game/Main/Shop/Prefab/Shop_Avatar", "grid", typeof(Game.Main.Shop.ItemControllerShopAvatar)),
+            ("Game/Main/Shop/Prefab/Shop_Avatar", "grid/itemBase/ShopAvatarThumb", typeof(Game.Main.Shop.ShopAvatarThumb)),
+        };
+
         // Parts that sit inside another part of the same prefab (shown and hidden with it): prefab path, part,
         // the part it sits in.
         public static readonly string[][] NestedParts =
@@ -125,6 +136,8 @@ namespace Host
             new[] { "Game/Main/MyPage/Prefab/HeaderContainer", "Header/sideMenu/albumBtn", "Header/sideMenu/menuList" },
             new[] { "Game/Main/MyPage/Prefab/HeaderContainer", "Header/sideMenu/optionBtn", "Header/sideMenu/menuList" },
             new[] { "Game/Main/Album/Prefab/EndingCompleteSheet", "completeStatusPercentage", "completeStatusObj" },
+            new[] { "Game/Main/Shop/Prefab/Shop_Avatar", "grid/itemBase/ShopAvatarThumb/itemPriceText", "grid/itemBase/ShopAvatarThumb/coinPrice/coinPriceBg" },
+            new[] { "Game/Main/Shop/Prefab/Shop_Avatar", "grid/itemBase/ShopAvatarThumb/moneyPriceText", "grid/itemBase/ShopAvatarThumb/moneyPrice/moneyPriceBg" },
         };
 
         // Parts that sit deeper in the prefab than their script's field shows: prefab path, part, the path where
@@ -191,6 +204,23 @@ namespace Host
             new[] { "Game/Main/StoryPage/Prefab/OptionPopup", "DepthSlider", "100", "DepthValueChange" },
         };
 
+        // Scroll views whose ScrollRect's onValueChanged a prefab's inspector wires to the OnValueChanged of its
+        // GridDisplay: prefab path, the GridDisplay's part (empty: the prefab's root), the grid that carries the
+        // ScrollRect (where the script finds it) and is its content.
+        public static readonly string[][] ScrollCalls =
+        {
+            new[] { "Game/Main/MyPage/Prefab/MyPage", "newsContainer", "newsContainer" },
+            new[] { "Game/Main/Present/Prefab/PresentBoxTemp", "", "grid" },
+        };
+
+        // Animation clips that a prefab plays once shown, whose end calls a method of its script (an animation
+        // event): prefab path, the clip's length in seconds, the method.
+        public static readonly string[][] ClipEnds =
+        {
+            // the clash of the two avatars; the game names no length for it: a plain clip time
+            new[] { "Game/Main/Battle/Prefab/BattlePK", "3", "End" },
+        };
+
         public static void Install()
         {
             Engine.PrefabScripts = new Dictionary<string, string>(PrefabScripts);
@@ -208,6 +238,13 @@ namespace Host
                 if (part == path)
                 {
                     built.GetComponentInChildren(script);
+                }
+            }
+            foreach ((string prefab, string part, Type script) in PartScripts)
+            {
+                if (prefab == path)
+                {
+                    (part == "" ? built.transform : built.transform.Find(part)).GetComponent(script);
                 }
             }
             foreach (string[] nest in NestedParts)
@@ -319,6 +356,28 @@ namespace Host
                 MonoBehaviour script = Array.Find(prefab.GetComponents<MonoBehaviour>(), s => s.GetType().GetMethod(call[3]) != null);
                 UnityEventTools.AddPersistentListener(slider.onValueChanged, (UnityAction<float>)Delegate.CreateDelegate(typeof(UnityAction<float>), script, call[3]));
             }
+            foreach (string[] call in ScrollCalls)
+            {
+                if (call[0] != path)
+                {
+                    continue;
+                }
+                Transform prefab = built.transform;
+                GridDisplay display = (call[1] == "" ? prefab : prefab.Find(call[1])).GetComponent<GridDisplay>();
+                ScrollRect scroll = prefab.Find(call[2]).GetComponent<ScrollRect>();
+                scroll.content = (RectTransform)scroll.transform;
+                UnityEventTools.AddPersistentListener(scroll.onValueChanged, display.OnValueChanged);
+            }
+            foreach (string[] clip in ClipEnds)
+            {
+                if (clip[0] != path)
+                {
+                    continue;
+                }
+                ClipEnd end = built.AddComponent<ClipEnd>();
+                end.length = float.Parse(clip[1]);
+                end.method = clip[2];
+            }
         }
 
         /// <summary>
@@ -411,6 +470,22 @@ namespace Host
                     target.SendMessage(method, name);
                 }
             });
+        }
+    }
+
+    /// <summary>
+    /// An animation clip of a prefab (Scenes.ClipEnds): once its length has passed it calls the method, as the
+    /// clip's end event would.
+    /// </summary>
+    public class ClipEnd : MonoBehaviour
+    {
+        public float length;
+        public string method;
+
+        private IEnumerator Start()
+        {
+            yield return new WaitForSeconds(length);
+            SendMessage(method);
         }
     }
 }

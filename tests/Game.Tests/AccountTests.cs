@@ -347,7 +347,7 @@ namespace Game.Tests
             Assert.Equal(1100, player.player.money);
             host.Tap("VoteSuccessDlg/voteAginBtn");
             player.votes_today = 3;
-            string third = host.FindScript<RankingVoteThumb>().playerName.text;
+            string third = host.Find("RankingVoteThumb").GetComponent<RankingVoteThumb>().playerName.text;
             int votes = VotesOf(third);
             Vote();
 
@@ -452,10 +452,10 @@ namespace Game.Tests
             return host.Find("RankingVote/grid").GetComponentsInChildren<RankingVoteThumb>().Select(t => t.playerName.text).ToArray();
         }
 
-        // A vote for the entrant shown last, confirmed: the entrant's name.
+        // A vote for the entrant shown first, confirmed: the entrant's name.
         private string Vote()
         {
-            string name = host.FindScript<RankingVoteThumb>().playerName.text;
+            string name = host.Find("RankingVoteThumb").GetComponent<RankingVoteThumb>().playerName.text;
             host.Tap("RankingVoteThumb/avatarContainer");
             host.Tap("VoteConfirmDlg/voteConfirmBtn");
             host.Wait(1);

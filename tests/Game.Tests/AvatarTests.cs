@@ -214,9 +214,9 @@ namespace Game.Tests
 
             Assert.Equal(new[] { "約束だからな。", "また明日、ここで会おう。" }, Lines());
             Assert.Contains(SoundPlayer.GetInstance().GetComponents<AudioSource>(), a => a.clip != null && a.clip.name == "cv001_cg2001" && a.isPlaying);
-            host.Tap("viewThumbButton");
+            host.Tap("PhotoViewThumb#2/viewThumbButton");
             host.Wait(1);
-            host.Tap("viewThumbButton");
+            host.Tap("PhotoViewThumb#2/viewThumbButton");
             host.Wait(1);
             Assert.Equal(new[] { "約束だからな。" }, Lines());
         }

@@ -230,9 +230,7 @@ namespace Game.Tests
             TapAndWait(Opponents().Single(o => o.nameText.text == opponent).button.gameObject);
             Assert.Equal(opponent, Text("BattleVSConfirm/opponentName"));
             host.Tap("startVSBtn");
-            host.Wait(1);
-            Assert.True(host.Tap("BattlePK/button"));
-            host.Wait(1);
+            host.Wait(4);
         }
 
         private CustomerAvatarImage[] Opponents()

@@ -51,6 +51,8 @@ namespace Game.Tests
             Assert.Single(new[] { message.taiga, message.touma, message.kanato, message.yu }, o => o.activeSelf);
             Assert.Equal(5, host.Find("MyPage/newsContainer").GetComponentsInChildren<InformationThumb>().Length);
             Assert.NotNull(host.Find("MyPage/infoBadge"));
+            Assert.True(host.Tap("newsContainer/rightArrow"));
+            Assert.NotNull(host.Find("newsContainer/leftArrow"));
 
             Assert.True(host.Tap("MyPage/intoButton"));
             host.Wait(0.5f);
@@ -71,7 +73,7 @@ namespace Game.Tests
             ToMyPage();
             for (int i = 0; i < 2; i++)
             {
-                Assert.True(host.Tap("newsContainer/News/InformationThumb/button"));
+                Assert.True(host.Tap("newsContainer/News#5/InformationThumb/button"));
                 host.Wait(0.5f);
                 Assert.True(host.Tap("WebViewDlg/WebViewObject/レビューを書く"));
                 host.Wait(0.5f);

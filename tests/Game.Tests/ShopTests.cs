@@ -141,13 +141,13 @@ namespace Game.Tests
             PlayerState player = ToShop(p => { });
             host.Tap("avatarBuyBtn");
             host.Wait(1);
-            TapThumb("ステージ");
+            TapThumb("月夜のドレス");
             host.Tap("ShopAvatarBuyConfirm/moneyBuyConfirmBtn");
             host.Tap("ShopSellCurrencyConfirm/buyConfirmBtn");
             host.Wait(1);
 
-            Assert.Equal("700", Text("Header/moneyNum"));
-            Assert.Equal(1, player.player_item_list.Single(i => i.m_avatar_material_id == 5002).num);
+            Assert.Equal("500", Text("Header/moneyNum"));
+            Assert.Equal(1, player.player_item_list.Single(i => i.m_avatar_material_id == 1002).num);
         }
 
         [Fact]

@@ -31,6 +31,9 @@ namespace Game.Tests
         public void Dispose()
         {
             TutorialController.getInstance().isTutorialUser = wasTutorialUser;
+            // what a new process would start without: the player signed in here (a group reset shows the next
+            // registration's prologue the skip tip)
+            PlayerData.playerSignInResponseData = null;
             host.Dispose();
             Directory.Delete(host.DataDir, true);
         }
@@ -69,7 +72,7 @@ namespace Game.Tests
             host.Wait(5);
             Assert.Equal(new[] { "一緒に帰ろう", "また明日ね" }, Choices().Select(c => c.text.text));
 
-            Choose("一緒に帰ろう");
+            Assert.True(host.Tap("ScenarioWhiteSelectionButton"));
             Assert.Equal("一緒に帰ろう", Text("ScenarioSelectConfirmDlg/text"));
             host.Tap("ScenarioSelectConfirmDlg/okBtn");
             host.Wait(5);

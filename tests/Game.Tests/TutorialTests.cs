@@ -180,6 +180,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("VOICE_VOLUME", 30);
             Restart(p => p.CurrentGroup().selected_m_character_id = 1);
             Assert.Equal((0.2f, true), Sound("mypage"));
+            Assert.Contains("SoundPlayer  [sound \"mypage\" volume 0.2 loop]", host.Show());
 
             host.Tap("MyPage/BattleButton");
             host.Wait(2);
