@@ -107,6 +107,7 @@ namespace Game.Main.StoryPage
 		public void SetData(MCharacterSecretInfo characterSecretInfo)
 		{
 			this.characterSecretInfo = characterSecretInfo;
+			leftPersonIndex = this.currentPlayerCharacterGroup.player_character_list.FindIndex(c => c.m_character_id == characterSecretInfo.m_character_id);
 			PlayerCharacter playCharacter = this.currentPlayerCharacterGroup.player_character_list[leftPersonIndex];
 
 			MCharacter m_character = MasterData.GetMcharacter(this.currentPlayerCharacterGroup.player_character_list[leftPersonIndex].m_character_id);
