@@ -405,7 +405,10 @@ namespace Game.Common.Api.BusinessEntities
         {
             if(!needResent){
                 Destroy(this);
+                OtherError(response.code);
+                return;
             }
+            AccessError();
         }
 
 
