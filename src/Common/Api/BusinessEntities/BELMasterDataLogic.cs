@@ -24,6 +24,12 @@ namespace Game.Common.Api.BusinessEntities
         {
             BELResponse res = obj as BELResponse;
 
+            if (res.MASTER_DATA == null)
+            {
+                functionDel(false, obj);
+                return;
+            }
+
             MasterDataManager.SetData(res.MASTER_DATA);
 
             functionDel(true, obj);
