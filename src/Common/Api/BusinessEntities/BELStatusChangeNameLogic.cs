@@ -44,7 +44,9 @@ namespace Game.Common.Api.BusinessEntities
 		public override void UpdateLocalDataAndCallDelegateFunction (object obj)
 		{
 			BELResponse belResponse = (obj as BELResponse);
-			PlayerDataSetter.SetPlayer (belResponse.UPDATE_INFO.player);
+			if (belResponse.UPDATE_INFO != null) {
+				PlayerDataSetter.SetPlayer (belResponse.UPDATE_INFO.player);
+			}
 
 			functionDel (!belResponse.API_INFO.is_error, obj);
 		}
