@@ -26,7 +26,9 @@ namespace Game.Common.Api.BusinessEntities
 		public override void UpdateLocalDataAndCallDelegateFunction (object obj)
 		{
 			BELResponse belResponse = (obj as BELResponse);
-			PlayerDataSetter.SetPlayer (belResponse.UPDATE_INFO.player);
+			if (belResponse.UPDATE_INFO != null) {
+				PlayerDataSetter.SetPlayer (belResponse.UPDATE_INFO.player);
+			}
 			
 			if (functionDel != null) {
 				
