@@ -143,7 +143,7 @@ namespace Game.Common.KPI
             DateTime lastLogin;
             if (!string.IsNullOrEmpty(info.lastlogin_date))
 			{
-                lastLogin = System.DateTime.Parse(System.DateTime.Parse(info.lastlogin_date).ToString("MM/dd/yyyy HH:mm:ss"));
+                lastLogin = System.DateTime.Parse(info.lastlogin_date);
 
                 if (lastLogin.Year < year)
                 {
@@ -280,7 +280,7 @@ namespace Game.Common.KPI
             
             if (!string.IsNullOrEmpty(info.lastpayment_date) && (!string.IsNullOrEmpty(info.lastlogin_date)))
 			{
-                DateTime lastLogin = System.DateTime.Parse(System.DateTime.Parse(info.lastlogin_date).ToString("MM/dd/yyyy HH:mm:ss"));
+                DateTime lastLogin = System.DateTime.Parse(info.lastpayment_date);
 
                 if (lastLogin.Year < this.year)
                 {
@@ -395,7 +395,7 @@ namespace Game.Common.KPI
             }
 
 			System.DateTime r = System.DateTime.Parse(info.register_date); //DateTime .Parse:字符串 = > 时间
-			DateTime registerDate = System.DateTime.Parse(r.ToString("MM/dd/yyyy HH:mm:ss"));
+			DateTime registerDate = r;
 
             TimeSpan temp = registerDate.Subtract(env.GetCurrentTime());
             int diffDay = Math.Abs(temp.Days);
