@@ -30,6 +30,7 @@ namespace Game.Common.View
         public GameObject InstantiateGameObject(GameObject go, Vector3 position, Vector3 scale, Transform parent = null)
         {
             GameObject transform = UnityEngine.Object.Instantiate(go);
+            transform.transform.SetParent(parent);
             transform.transform.localPosition = position;
             transform.transform.localScale = scale;
 
@@ -48,6 +49,7 @@ namespace Game.Common.View
 		public GameObject InstantiateGameObject(GameObject go, Vector2 anchoredPosition, Vector2 sizeDelta, Vector3 scale, Transform parent = null, bool isASC = true)
 		{
 			GameObject _prefabGameObject = UnityEngine.Object.Instantiate(go);
+			_prefabGameObject.transform.SetParent(parent);
 			RectTransform rectTransform = _prefabGameObject.GetComponent<RectTransform>();
 			SetRectTransform(rectTransform, anchoredPosition, sizeDelta, scale, isASC);
 
