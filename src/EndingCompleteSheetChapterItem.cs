@@ -30,7 +30,7 @@ public class EndingCompleteSheetChapterItem : MonoBehaviour
 
                 var newItem = Object.Instantiate(chapterItembase) as RectTransform;
                 newItem.SetParent(item.transform.FindChild("EndingScenarioContainer").transform, false);
-                newItem.anchoredPosition = new Vector2(0, - chapterItembase.sizeDelta.y * i);
+                newItem.anchoredPosition = new Vector2(0, - chapterItembase.sizeDelta.y * chapterItemList.Count);
                 newItem.name = "Scenario" + (i+1);
                 newItem.gameObject.SetActive(true);
                 chapterItemList.Add(newItem);
