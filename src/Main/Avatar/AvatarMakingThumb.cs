@@ -42,6 +42,7 @@ namespace Game.Main.Avatar
         public bool isEvent;
         private Vector3 mousePosition = Vector3.zero;
         private bool isPress;
+        private bool pressHandled;
         private float startTime;
 
         private List<PlayerItem> avatarInUsingList;
@@ -87,6 +88,7 @@ namespace Game.Main.Avatar
                     isPress = false;
                     if (avatarMakingThumbPress != null && playerItem.MAvatarMaterial != null && playerItem.MAvatarMaterial.sell_price > 0)
                     {
+                        pressHandled = true;
                         avatarMakingThumbPress(this);
                     }
                 }
@@ -97,7 +99,7 @@ namespace Game.Main.Avatar
             if (!allowClick) {
                 return;
             }
-            if (!isPress && avatarMakingThumbClick != null && PreventSelectedFaceClick())
+            if (!isPress && !pressHandled && avatarMakingThumbClick != null && PreventSelectedFaceClick())
             {
                 avatarMakingThumbClick(this);
             }
@@ -106,6 +108,7 @@ namespace Game.Main.Avatar
         public void OnPointerDown(PointerEventData eventData)
         {
             isPress = true;
+            pressHandled = false;
             mousePosition = Input.mousePosition;
             startTime = Time.time;
         }
