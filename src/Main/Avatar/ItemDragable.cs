@@ -146,7 +146,7 @@ namespace Game.Main.Avatar
 		public void OnEndDrag(PointerEventData eventData)
 		{
 			dragable = false;
-			if(hasChange==false)return;
+			if(hasChange==false){diffDistance = 0;return;}
 			if(Mathf.Abs(diffDistance)<trigerDistance)
 			{
 				if(isLeft)
