@@ -184,7 +184,7 @@ namespace Game.Main.Battle
             for (int i = 0; i < challengerList.Count; i++)
             {
                 int bossId = GetMBattleBossId();
-                AvatarData avatarData = new AvatarData(challengerList[i]);
+                AvatarData avatarData = new AvatarData(challengerList[count]);
 
                 GameObject customAvatarImgObj;
                 if (bossId != 0 && i == 0)
