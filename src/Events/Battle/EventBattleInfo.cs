@@ -66,7 +66,7 @@ namespace Game.Events.Battle
         }
 
         bool FeverTimeIcon () {
-            if (this.feverTimeScript.isFeverTime()) {
+            if (null != this.feverTimeScript && this.feverTimeScript.isFeverTime()) {
                 this.win.SetActive(true);
                 this.winTimes.SetActive(false);
                 return true;

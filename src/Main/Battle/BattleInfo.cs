@@ -56,7 +56,7 @@ namespace Game.Main.Battle
 
         private bool FeverTimeIcon()
         {
-            if(feverTimeScript.isFeverTime())
+            if(null != feverTimeScript && feverTimeScript.isFeverTime())
             {
                 win.SetActive(true);
                 return true;
