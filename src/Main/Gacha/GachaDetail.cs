@@ -256,6 +256,7 @@ namespace Game.Main.Gacha
 					PageCallBack (getGachaCollectionMeterial);
 				}
 			} else {
+				btnCanClick = true;
 				GameObject confirmObj = GameObjectFactory.Create("Game/Main/Gacha/Prefab/GachaConfirmDlg", SceneConstant.UIContainer.transform);
 				GachaConfirmDlg gachaConfirmDlg = confirmObj.GetComponent<GachaConfirmDlg>();
 				gachaConfirmDlg.SetData(false, 0);
