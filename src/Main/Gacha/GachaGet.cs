@@ -222,6 +222,7 @@ namespace Game.Main.Gacha
             }
             else
             {
+                btnCanClick = true;
                 GameObject resultDlg = GameObjectFactory.Create("Game/Main/Gacha/Prefab/GachaConfirmDlg", SceneConstant.UIContainer.transform);
                 GachaConfirmDlg resultDlgDlgScript = resultDlg.GetComponent<GachaConfirmDlg>();
                 resultDlgDlgScript.SetData(false);
