@@ -150,10 +150,8 @@ namespace Game.Main.Item
 				//MMaterialのMAXを越えた場合は「使用する」はできなくなる
 				int cardAmount = PlayerDataGetter.GetPlayerAvatarLimit().avatar_material_limit_num;
 
-				PlayerItem itemMaterial = BELLocalPlayerData.GetPlayerItemByType(103) ;
-				int amount = itemMaterial == null? 0 : itemMaterial.num ;
 				MItem mItem = MasterData.GetMItemByType(103);
-				if (cardAmount + (amount + choiceNum) * mItem.value > PlayerDataGetter.GetSystemInfo().m_parameter.MAX_MATERIAL_LIMIT_NUM) 
+				if (cardAmount + choiceNum * mItem.value > PlayerDataGetter.GetSystemInfo().m_parameter.MAX_MATERIAL_LIMIT_NUM) 
 				{
 					notActive.SetActive(true);
 					useBtn.enabled = false;
