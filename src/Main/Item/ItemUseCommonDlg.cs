@@ -555,6 +555,8 @@ namespace Game.Main.Item
 		
 		public void SelectFinished(bool success, object obj)
 		{
+			if(!success)return;
+
 			List<string> names = new List<string>();
 			
 			names.AddRange(Game.Common.ConstDef.Constants.PROLOGUE_SCENARIO_3);

@@ -182,6 +182,10 @@ namespace Game.Main.Menu
 
         public void SelectFinished(bool success, System.Object obj)
         {
+            if (!success)
+            {
+                return;
+            }
             ScenarioController.GetInstance().PlaySingle(1, Constants.PROLOGUE_SCENARIO_NAME, Constants.PROLOGUE_SCENARIO_3, ScenarioEntrance.None, BackSwitchScenario);
         }
 
