@@ -66,12 +66,12 @@ namespace Game.Main.MyPage
 
 		void NewsInformationClick(Information info)
 		{
-		    if (!string.IsNullOrEmpty(info.url))
+		    if (!string.IsNullOrEmpty(info.url) && info.is_external_links != 1)
 		    {
                 PopupWebView(info);
 		        return;
                 
-		    }else if (info.is_external_links == 1)
+		    }else if (info.is_external_links == 1 && !string.IsNullOrEmpty(info.url))
 		    {
                 Application.OpenURL(info.url);
 		    }
