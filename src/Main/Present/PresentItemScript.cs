@@ -204,6 +204,11 @@ namespace Game.Main.Present {
 		private void ReceiveSuccessHandler(bool succeed, object obj){
 			//同じAvatarの受領に失敗し場合、有効数量、曲面をチェック（バックパック申請条件）
 			BELResponse belResponse = obj as BELResponse;
+			if(!succeed || null == belResponse){
+				SetButtonEnable(true);
+				present.getBtnCanClick = true;
+				return;
+			}
 
 			if(0 != belResponse.API_INFO.ok_count && 0 == belResponse.API_INFO.ng_count){
 				GameObject getPresentSuccessDlg = GameObjectFactory.Create("Game/Main/Present/Prefab/GetPresentSuccessDlg", SceneConstant.UIContainer.transform);
