@@ -116,6 +116,7 @@ namespace Game.Main.Ranking
             {
                 Debuger.Log("data refresh succeed...");
                 InitEntryPlayerListData();
+                isLackUser = entryPlayerList.Count <= 4;
                 ShowItemData();
             }
         }
