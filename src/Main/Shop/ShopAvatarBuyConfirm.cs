@@ -155,6 +155,7 @@ namespace Game.Main.Shop
                 isBuyBtnCanClick = true;
                 NotActive.SetActive(false);
                 buyConfirmBtn.onClick.AddListener(() => {
+                    isBuyBtnCanClick = true;
                     BuyButtonOnClickHandler(isCoin);
                 });
             }
