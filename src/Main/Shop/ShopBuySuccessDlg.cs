@@ -112,7 +112,7 @@ namespace Game.Main.Shop
                 }
             }
 
-            PlayerSenceData.currentCharacter = MasterData.GetMcharacter(MasterData.GetMAlbumCharacterById(picItemDetailInfo.id).m_character_id);
+            PlayerSenceData.currentCharacter = MasterData.GetMcharacter(MasterData.GetMAlbumCharacterById(picItemDetailInfo.m_album_character_id).m_character_id);
             PlayerSenceData.currentMCharacterGroupId = PlayerSenceData.currentCharacter.m_character_group_id;
             DestroyObject("UIContainer/LimitedItemBuy");
         }
