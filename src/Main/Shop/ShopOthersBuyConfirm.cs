@@ -74,7 +74,7 @@ namespace Game.Main.Shop
 			int setMaxCount = Constants.BUYABLE_ITEM_MIN_NUM;
 			if (GlobalData.MasterData.GetSellScenarioIdByShopId(shopItemBuyInfo.itemShop.id) == 0)
 			{
-				setMaxCount = Mathf.Clamp(player.coin / oneItemPrice, 1, 100);
+				setMaxCount = Mathf.Clamp((player.free_coin + player.coin) / oneItemPrice, 1, 100);
 			}
 
 			numberCounter.SetData(Constants.BUYABLE_ITEM_MIN_NUM, setMaxCount);
