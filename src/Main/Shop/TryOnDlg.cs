@@ -73,7 +73,7 @@ namespace Game.Main.Shop
 
 		private void SetButton(int cost, int jacketCost, Button button, bool isCoin, GameObject NotActive)
 		{
-			if (cost > jacketCost) {
+			if (cost >= jacketCost) {
 				button.onClick.AddListener (delegate{BuyButtonOnClickHandler (isCoin);});
 				NotActive.SetActive (false);
 			} else {
@@ -147,6 +147,7 @@ namespace Game.Main.Shop
 				paymentPrice = avatarBuyInfo.itemShop.coin_price;
 			else
 				paymentPrice = avatarBuyInfo.itemShop.money_price;
+			isBuyBtnCanClick = paymentPrice <= (isPayCoin ? player.coin : player.money);
 			shopSellCurrencyConfirm.SetData(avatarBuyInfo, isBuyBtnCanClick, isPayCoin, paymentPrice);
 			Destroy(this.gameObject);
 		}
@@ -164,7 +165,7 @@ namespace Game.Main.Shop
 				buyConfirmBtn.gameObject.SetActive(true);
 				costText.text = price.ToString();
 		
-				BuyButtonSetActive(coinBuyConfirmBtn, NotActive);
+				BuyButtonSetActive(buyConfirmBtn, NotActive);
 			}
 			else
 			{
@@ -175,7 +176,7 @@ namespace Game.Main.Shop
 
 		private void BuyButtonSetActive(Button buyConfirmBtn, GameObject NotActive)
 		{
-			if (avatarBuyInfo.itemShop.coin_price < player.coin)
+			if (buyConfirmBtn == coinBuyConfirmBtn ? avatarBuyInfo.itemShop.coin_price <= player.coin : avatarBuyInfo.itemShop.money_price <= player.money)
 			{
 				buyConfirmBtn.gameObject.GetComponent<Button>().enabled = true;
 				isBuyBtnCanClick = true;
