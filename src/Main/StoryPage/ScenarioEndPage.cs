@@ -36,6 +36,7 @@ namespace Game.Main.StoryPage {
             {
                 return;
             }
+            canClick = false;
             StackViewFactory.Create("Game/Main/MyPage/Prefab/MyPage", SceneConstant.sceneContainer.pageContainer,false);
             //下面两句顺序不能变，因为Destroy有0.5秒延迟，但是StackViewManage.backCallbackDelegate::Pop()会立刻调用，如果先Destroy此ScenarioEndPage，再Create，会导致BackPage实例化后被立刻摧毁
             Destroy(gameObject, 0.5F);
