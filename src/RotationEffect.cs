@@ -7,6 +7,9 @@ public class RotationEffect : MonoBehaviour
 
     private void Update()
     {
-        iTween.RotateAdd(gameObject, iTween.Hash("z", 360, "time", rotationTime, "rooptype", "roop", "easeType", "linear"));
+        if (iTween.Count(gameObject) == 0)
+        {
+            iTween.RotateAdd(gameObject, iTween.Hash("z", 360, "time", rotationTime, "rooptype", "roop", "easeType", "linear"));
+        }
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for iTween: Hash and RotateAdd. RotateAdd turns a GameObject by the given euler amount over
+// Stand-in for iTween: Hash, RotateAdd and Count. RotateAdd turns a GameObject by the given euler amount over
 // "time" seconds (after "delay"), with "looptype" loop/pingPong/none; calling it again with the same amount
-// while the object is still turning leaves that rotation running. Eases are linear.
+// while the object is still turning leaves that rotation running. Eases are linear. Count tells how many
+// tweens are running on a GameObject.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -33,6 +34,11 @@ public class iTween : MonoBehaviour
             tween = target.AddComponent<iTween>();
         }
         tween.SetArguments(args);
+    }
+
+    public static int Count(GameObject target)
+    {
+        return Array.FindAll(target.GetComponents<iTween>(), tween => tween.enabled).Length;
     }
 
     private void SetArguments(Hashtable args)
