@@ -91,11 +91,11 @@ namespace Game.Scenario
                 {
                     nl = PlayerDataGetter.GetPlayer();
                 }
-                else
+                if (nl != null)
                 {
                     advEngine.Param.TrySetParameter("player_name", nl.first_name + " " + nl.last_name);
-                    advEngine.Param.TrySetParameter("player_firstname", PlayerSenceData.playerLastName);
-                    advEngine.Param.TrySetParameter("player_lastname", PlayerSenceData.playerFirstName);
+                    advEngine.Param.TrySetParameter("player_firstname", nl.last_name);
+                    advEngine.Param.TrySetParameter("player_lastname", nl.first_name);
                 }
             }
         }
