@@ -62,6 +62,10 @@ namespace Game.Scenario
                 foreach (var content in list)
                 {
                     string[] strs = content.Split(new string[] { SPLITTER }, StringSplitOptions.None);
+                    if (strs.Length < 2)
+                    {
+                        continue;
+                    }
                     SetBacklog(strs[0], strs[1], advEngine);
                 }
             }
