@@ -116,6 +116,10 @@ namespace Game.Scenario
 
         private void EndOnClickHandler(bool isSelected)
         {
+            if (!isSelected)
+            {
+                return;
+            }
             ScenarioController.GetInstance().End();
         }
 
@@ -239,7 +243,10 @@ namespace Game.Scenario
         {
             ScenarioChoice scenarioChoice = ScenarioData.ScenarioChoiceList[0];
             var choice = MasterData.GetScenarioChoiceByScenarioChoiceDetailId(scenarioChoice.m_scenario_choice_detail_id);
-            scenarioSelection.logo.sprite = PrefabImage.Get("Game/Main/Scenario/Prefab/Image/selection_logo_" + (ChoiceType)choice.choice_type);
+            if (choice != null)
+            {
+                scenarioSelection.logo.sprite = PrefabImage.Get("Game/Main/Scenario/Prefab/Image/selection_logo_" + (ChoiceType)choice.choice_type);
+            }
             menuButton.enabled = false;
             SetDebugButton(false);
             scenarioSelection.sendScenarioSelectionComplete += ChooseChoice;
