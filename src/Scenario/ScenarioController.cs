@@ -201,6 +201,7 @@ namespace Game.Scenario
 			//goto others pages before view destroy
 			if (!string.IsNullOrEmpty(scenarioEntrancePath))
 				LeaveTo(scenarioEntrancePath);
+			scenarioEntrancePath = null;
 		}
 
 		private void DestroyScenarioHandler()
