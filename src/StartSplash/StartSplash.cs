@@ -249,6 +249,12 @@ namespace Game.StartSplash
 		private void MasterDataCompleteHandler(bool succeed, object obj)
         {
             Destroy(LongLoadingGameObject);
+            if (!succeed)
+            {
+                Destroy(loadingUI);
+                startBumper.startButton.enabled = true;
+                return;
+            }
             PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
             if (string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
             {
