@@ -15,8 +15,22 @@ namespace Game.Util
         /// </summary>
         public static T DeepCopyWithReflection<T>(this T obj)
         {
-            return (T)Copy(obj);
+            copied = new ConditionalWeakTable<object, object>();
+            try
+            {
+                return (T)Copy(obj);
+            }
+            finally
+            {
+                copied = null;
+            }
         }
+
+        /// <summary>
+        /// 複製済みオブジェクトの対応表
+        /// </summary>
+        [ThreadStatic]
+        private static ConditionalWeakTable<object, object> copied;
 
         /// <summary>
         /// 公開フィールドの値がすべて等しいか
@@ -74,10 +88,16 @@ namespace Game.Util
             {
                 return obj;
             }
+            object existing;
+            if (copied.TryGetValue(obj, out existing))
+            {
+                return existing;
+            }
             if (obj is Array)
             {
                 Array array = (Array)obj;
                 Array arrayCopy = Array.CreateInstance(type.GetElementType(), array.Length);
+                copied.Add(obj, arrayCopy);
                 for (int i = 0; i < array.Length; i++)
                 {
                     arrayCopy.SetValue(Copy(array.GetValue(i)), i);
@@ -87,6 +107,7 @@ namespace Game.Util
             if (obj is IList)
             {
                 IList listCopy = (IList)Activator.CreateInstance(type);
+                copied.Add(obj, listCopy);
                 foreach (object item in (IList)obj)
                 {
                     listCopy.Add(Copy(item));
@@ -94,6 +115,7 @@ namespace Game.Util
                 return listCopy;
             }
             object copy = RuntimeHelpers.GetUninitializedObject(type);
+            copied.Add(obj, copy);
             for (Type t = type; t != null; t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
