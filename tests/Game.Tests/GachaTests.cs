@@ -86,6 +86,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADrawTheServerRefusesLeavesTheBackButtonsWorking()
+        {
+            PlayerState player = Boot();
+            player.player.money = 600;
+            ToGachaDetail(MONEY_GACHA);
+            Draw("moneyGachaBtn");
+            // spent on another device: the game still counts 300
+            player.player.money = 0;
+
+            host.Tap("continueGachaBtn");
+            host.Tap("GachaConfirmDlg/gachaBtn");
+            host.Wait(1);
+            Assert.Equal(LanguageJP.GACHA_GACHACONFIRM_TICKETLACK_MAINTEXT, Text("GachaConfirmDlg/mainText"));
+            host.Tap("GachaConfirmDlg/cancleBtn");
+            host.Tap("GachaGet/backBtn");
+            host.Wait(2);
+            Assert.Null(host.Find("GachaGet"));
+
+            ToGachaDetail(MONEY_GACHA, false);
+            host.Tap("moneyGachaBtn");
+            host.Tap("GachaConfirmDlg/gachaBtn");
+            host.Wait(1);
+            host.Tap("GachaConfirmDlg/cancleBtn");
+            host.Tap("GachaDetail/backBtn");
+            host.Wait(2);
+            Assert.Null(host.Find("GachaDetail"));
+            Assert.Single(player.player_gacha_history_list);
+        }
+
+        [Fact]
         public void WithTheStorageFullTheDrawnCardGoesToThePresentBox()
         {
             PlayerState player = Boot();
@@ -156,13 +186,16 @@ namespace Game.Tests
             player.player_gacha_info_list.Add(new PlayerGachaInfo { id = 9900, m_gacha_id = mGachaId });
         }
 
-        // Signs in to MyPage, taps the gacha button and the gacha's tile.
-        private void ToGachaDetail(string gachaName)
+        // Signs in to MyPage, taps the gacha button and the gacha's tile (or the tile alone, on the gacha's list).
+        private void ToGachaDetail(string gachaName, bool signIn = true)
         {
-            host.Tap("startButton");
-            host.Wait(5);
-            Assert.True(host.Tap("MyPage/gachaButton"));
-            host.Wait(2);
+            if (signIn)
+            {
+                host.Tap("startButton");
+                host.Wait(5);
+                Assert.True(host.Tap("MyPage/gachaButton"));
+                host.Wait(2);
+            }
             GameObject thumb = null;
             foreach (Transform t in host.FindScript<GachaTop>().grid.transform)
             {

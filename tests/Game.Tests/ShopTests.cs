@@ -151,6 +151,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAvatarPartTriedOnIsBoughtWithExactlyItsPriceInCoins()
+        {
+            PlayerState player = ToShop(p => { p.player.free_coin = 0; p.player.coin = 30; });
+            host.Tap("avatarBuyBtn");
+            host.Wait(1);
+            TapThumb("パーティドレス");
+            host.Tap("ShopAvatarBuyConfirm/tryOnBtn");
+            Assert.True(host.Tap("TryOnDlg/coinBuyConfirmBtn"));
+            host.Tap("ShopSellCurrencyConfirm/buyConfirmBtn");
+            host.Wait(1);
+
+            Assert.Equal(0, player.player.coin);
+            Assert.Equal(1, player.player_item_list.Single(i => i.m_avatar_material_id == 5001).num);
+        }
+
+        [Fact]
         public void NotEnoughCoinsShutTheBuyButtonsAnAvatarPartTakingPaidCoinsOnly()
         {
             ToShop(p => { p.player.free_coin = 20; p.player.coin = 20; });
@@ -297,6 +313,18 @@ namespace Game.Tests
             Assert.Equal(120, player.player_avatar_limit.avatar_material_limit_num);
             Assert.Equal(6, player.player_avatar_limit.avatar_save_limit_num);
             Assert.Equal(new[] { "SPドリンク" }, Thumbs().Select(t => t.title.text));
+        }
+
+        [Fact]
+        public void ASpaceItemOfSeveralOwnedIsUsedUpToTheMaximum()
+        {
+            PlayerState player = ToItemList(p => { Give(p, 5002, 103, 3); p.player_avatar_limit.avatar_material_limit_num = 280; });
+            Use("素材枠拡張");
+            Assert.True(host.Tap("ItemUseCommonDlg/rightArrow"));
+            Assert.True(host.Tap("ItemUseCommonDlg/useBtn"));
+            host.Wait(1);
+
+            Assert.Equal(300, player.player_avatar_limit.avatar_material_limit_num);
         }
 
         [Fact]
