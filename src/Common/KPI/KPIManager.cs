@@ -280,9 +280,9 @@ namespace Game.Common.KPI
             
             if (!string.IsNullOrEmpty(info.lastpayment_date) && (!string.IsNullOrEmpty(info.lastlogin_date)))
 			{
-                DateTime lastLogin = System.DateTime.Parse(info.lastpayment_date);
+                DateTime lastPayment = System.DateTime.Parse(info.lastpayment_date);
 
-                if (lastLogin.Year < this.year)
+                if (lastPayment.Year < this.year)
                 {
                     KPIDailyPayment daily = new KPIDailyPayment();
                     daily.hash = Actions.CreateHash("DailyPayment" + env.GetCurrentTime().ToString() + container.device_id);
@@ -312,9 +312,9 @@ namespace Game.Common.KPI
                     {
                         container.payment.monthly_payment.Add(monthly);
                     }
-                }else if (lastLogin.Year == env.GetCurrentTime().Year)
+                }else if (lastPayment.Year == env.GetCurrentTime().Year)
 				{
-					if(lastLogin.Month < month)
+					if(lastPayment.Month < month)
 					{
                         KPIMonthlyPayment monthly = new KPIMonthlyPayment();
                         monthly.hash = Actions.CreateHash("MonthlyPayment" + env.GetCurrentTime().ToString() + container.device_id);
@@ -332,7 +332,7 @@ namespace Game.Common.KPI
                         }
                     }
 
-                    if (lastLogin.DayOfYear < env.GetCurrentTime().DayOfYear)
+                    if (lastPayment.DayOfYear < env.GetCurrentTime().DayOfYear)
 					{
                         KPIDailyPayment daily = new KPIDailyPayment();
                         daily.hash = Actions.CreateHash("DailyPayment" + env.GetCurrentTime().ToString() + container.device_id);
