@@ -134,9 +134,9 @@ public class Status : MonoBehaviour
 
 	private void InitTabs(MCharacter mCharacter)
 	{
-		int num = (mCharacter.MCharacterGroup.id == 1) ? 1 : 4;
+		int firstCharacterId = (mCharacter.MCharacterGroup.id == 1) ? 1 : 4;
 		for (int i = 0; i < charaSelectTabList.Count; i++) {
-			int currentCharacterId = i + num;
+			int currentCharacterId = i + firstCharacterId;
 			charaSelectTabList[i].GetComponent<TabButtonDelegate>().label.text = MasterData.GetMcharacter(currentCharacterId).name;
 			charaSelectTabList[i].GetComponent<TabButtonDelegate>().voidDelegate = delegate
 			{
@@ -293,21 +293,21 @@ public class Status : MonoBehaviour
 		int experience_point = playerCharacter.experience_point;
 		int level = playerCharacter.level;
 		int skillPoint = MasterData.GetSkillPoint(level);
-		int num = MasterData.GetNextExperience(level + 1) - experience_point;
-		int num2 = (MasterData.GetCharacterLevel(level + 1) == null)
+		int restExperience = MasterData.GetNextExperience(level + 1) - experience_point;
+		int levelExperience = (MasterData.GetCharacterLevel(level + 1) == null)
 			? 0
 			: MasterData.GetCharacterLevel(level + 1).need_experience - MasterData.GetCharacterLevel(level).need_experience;
 		expNum.text = Game.Util.NumberFormat.NumberThreeSprite(experience_point);
 		skillNum.text = Game.Util.NumberFormat.NumberThreeSprite(skillPoint);
-		bool flag = PlayerDataGetter.GetSystemInfo().m_parameter.MAX_LEVEL <= playerCharacter.level;
+		bool isMaxLevel = PlayerDataGetter.GetSystemInfo().m_parameter.MAX_LEVEL <= playerCharacter.level;
 		nextLevelEXPText.text = "あと";
-		if (flag) {
+		if (isMaxLevel) {
 			nextLevelEXPText.text = "Level Max";
 		}
 
-		nextLevelEXPNum.text = flag ? " " : Game.Util.NumberFormat.NumberThreeSprite(num);
-		expSlider.maxValue = (float)((num2 == 0) ? 1 : num2);
-		expSlider.value = (float)((num2 == 0) ? 1 : (num2 - num));
+		nextLevelEXPNum.text = isMaxLevel ? " " : Game.Util.NumberFormat.NumberThreeSprite(restExperience);
+		expSlider.maxValue = (float)((levelExperience == 0) ? 1 : levelExperience);
+		expSlider.value = (float)((levelExperience == 0) ? 1 : (levelExperience - restExperience));
 		totalExpValue.text = Game.Util.NumberFormat.NumberThreeSprite(PlayerDataGetter.GetPlayerTotalExperience());
 		levelText.text = Game.Util.NumberFormat.NumberThreeSprite(level);
 	}
