@@ -80,10 +80,9 @@ namespace Game.Common.PhotoMusicView
 
 		private void ViewThumbButtonOnClickHandler()
 		{
-			int num = this.clickCount;
-			if (num != 0)
+			if (this.clickCount != 0)
 			{
-				if (num == 1)
+				if (this.clickCount == 1)
 				{
 					this.canvasGroup.DOFade(0f, 0.5f).OnComplete(delegate
 					{
@@ -128,17 +127,17 @@ namespace Game.Common.PhotoMusicView
 		{
 			if (this.texture2d != null)
 			{
-				this.image.sprite = Sprite.Create(this.texture2d, new Rect(0f, 0f, (float)this.texture2d.width, (float)this.texture2d.height), new Vector2(0.5f, 0.5f), 100f);
-				float num = (float)this.texture2d.width / (float)this.texture2d.height;
-				float num2 = (float)Screen.width / (float)Screen.height;
-				float num3 = 1136f / num2;
+				this.image.sprite = Sprite.Create(this.texture2d, new Rect(0f, 0f, this.texture2d.width, this.texture2d.height), new Vector2(0.5f, 0.5f), 100f);
+				float textureAspect = (float)this.texture2d.width / this.texture2d.height;
+				float screenAspect = (float)Screen.width / Screen.height;
+				float canvasHeight = GameConstant.CANVAS_WIDTH / screenAspect;
 				if (this.texture2d.width > this.texture2d.height)
 				{
-					this.rectTransform.sizeDelta = new Vector2(num3 * num, num3);
+					this.rectTransform.sizeDelta = new Vector2(canvasHeight * textureAspect, canvasHeight);
 				}
 				else
 				{
-					this.rectTransform.sizeDelta = new Vector2(1136f, 1136f / num);
+					this.rectTransform.sizeDelta = new Vector2(GameConstant.CANVAS_WIDTH, GameConstant.CANVAS_WIDTH / textureAspect);
 				}
 			}
 		}

@@ -306,8 +306,8 @@ public class Status : MonoBehaviour
 		}
 
 		nextLevelEXPNum.text = isMaxLevel ? " " : Game.Util.NumberFormat.NumberThreeSprite(restExperience);
-		expSlider.maxValue = (float)((levelExperience == 0) ? 1 : levelExperience);
-		expSlider.value = (float)((levelExperience == 0) ? 1 : (levelExperience - restExperience));
+		expSlider.maxValue = (levelExperience == 0) ? 1 : levelExperience;
+		expSlider.value = (levelExperience == 0) ? 1 : (levelExperience - restExperience);
 		totalExpValue.text = Game.Util.NumberFormat.NumberThreeSprite(PlayerDataGetter.GetPlayerTotalExperience());
 		levelText.text = Game.Util.NumberFormat.NumberThreeSprite(level);
 	}
