@@ -305,11 +305,10 @@ namespace Game.Main.MyPage
 		void ScenarioResetButton()
 		{
 			//提示文字处理
-			var text1 = "「最初から読む」で新しいシナリオをスタートすると、シナリオチケット5枚をプレゼント！\n" +
+			var des = "「最初から読む」で新しいシナリオをスタートすると、シナリオチケット5枚をプレゼント！\n" +
 						"すぐにシナリオを読み始めることができます。";
 			
 			var title = LanguageJP.MENU_SCENARIOSWITCH_MYPAGE_RESTART;
-			var des = text1;
 			List<ConfirmButton> buttonTypes = new List<ConfirmButton>() {
 				new ConfirmButton(ConfirmButtonType.YesBtn, LanguageJP.NEXT, ScenarioResetButtonSeconde)
 			};
@@ -322,11 +321,10 @@ namespace Game.Main.MyPage
 
 		void ScenarioResetButtonSeconde()
 		{
-			var text1 = "2周目以降、プロローグや本編など、すでに読んだことのあるシナリオはスキップが可能になります。\n" +
+			var des = "2周目以降、プロローグや本編など、すでに読んだことのあるシナリオはスキップが可能になります。\n" +
 						"また、すでに読んだことのある「共通編」については、シナリオチケットも消費されません！";
 
 			var title = LanguageJP.MENU_SCENARIOSWITCH_MYPAGE_RESTART;
-			var des = text1;
 			List<ConfirmButton> buttonTypes = new List<ConfirmButton>() {
 				new ConfirmButton(ConfirmButtonType.YesBtn, LanguageJP.NEXT, ScenarioResetButtonFinal)
 			};

@@ -26,13 +26,12 @@ namespace Game.Api.Model.PlayerSignIn
 		public int GetSP()
 		{
 			int maxSpValue = PlayerDataGetter.GetSystemInfo().m_parameter.MAX_SP_VALUE;
-			int num = 0;
-			num = ((!IsUseServerTime) ? (sp + DateTimeUtil.GetMinuteInterval(DateTimeUtil.GetCurrentLocalTimeStamp(), local_recover_sp_start_at)) : (sp + DateTimeUtil.GetMinuteInterval(DateTimeUtil.GetServerTimeStamp(), recover_sp_start_at)));
-			if (num > maxSpValue || to_sp_max_at <= DateTimeUtil.GetServerTimeStamp())
+			int currentSp = ((!IsUseServerTime) ? (sp + DateTimeUtil.GetMinuteInterval(DateTimeUtil.GetCurrentLocalTimeStamp(), local_recover_sp_start_at)) : (sp + DateTimeUtil.GetMinuteInterval(DateTimeUtil.GetServerTimeStamp(), recover_sp_start_at)));
+			if (currentSp > maxSpValue || to_sp_max_at <= DateTimeUtil.GetServerTimeStamp())
 			{
 				return maxSpValue;
 			}
-			return num;
+			return currentSp;
 		}
 
 		public int GetSliderSp()
