@@ -79,7 +79,7 @@ namespace Game.Common.Api.Model
             foreach (var kvp in PlayerDataGetter.GetPlayerItemDictionary())
             {
                 var playerItem = kvp.Value;
-                if (playerItem.item_type > Constants.DISPOSABLE_ITEM_TYPE_THRESHOLD_NUM)
+                if (playerItem.item_type > Constants.DISPOSABLE_ITEM_TYPE_THRESHOLD_NUM || playerItem.m_avatar_material_id == 0)
                 {
                     continue;
                 }
@@ -262,11 +262,11 @@ namespace Game.Common.Api.Model
                         playerCharacter.bodyAvatarMaterial =
                             MasterData.GetMAvatarMaterial(
                                 MasterData.GetMcharacter(playerCharacter.character.id).body_m_avatar_material_id);
-                    else if (playerCharacter.faceSerialNum == 0)
+                    if (playerCharacter.faceSerialNum == 0)
                         playerCharacter.faceAvatarMaterial =
                             MasterData.GetMAvatarMaterial(
                                 MasterData.GetMcharacter(playerCharacter.character.id).face_m_avatar_material_id);
-                    else if (playerCharacter.makeSerialNum == 0)
+                    if (playerCharacter.makeSerialNum == 0)
                         playerCharacter.makingAvatarMaterial =
                             MasterData.GetMAvatarMaterial(
                                 MasterData.GetMcharacter(playerCharacter.character.id).making_m_avatar_material_id);
@@ -367,11 +367,11 @@ namespace Game.Common.Api.Model
                     playerCharacter.bodyAvatarMaterial =
                         MasterData.GetMAvatarMaterial(
                             MasterData.GetMcharacter(playerCharacter.character.id).body_m_avatar_material_id);
-                else if (playerCharacter.faceSerialNum == 0)
+                if (playerCharacter.faceSerialNum == 0)
                     playerCharacter.faceAvatarMaterial =
                         MasterData.GetMAvatarMaterial(
                             MasterData.GetMcharacter(playerCharacter.character.id).face_m_avatar_material_id);
-                else if (playerCharacter.makeSerialNum == 0)
+                if (playerCharacter.makeSerialNum == 0)
                     playerCharacter.makingAvatarMaterial =
                         MasterData.GetMAvatarMaterial(
                             MasterData.GetMcharacter(playerCharacter.character.id).making_m_avatar_material_id);
