@@ -55,8 +55,8 @@ namespace Game.Common.Scene
         {
             GameObject longLoadingUI = GameObjectFactory.Create("Game/Loading/Prefab/LongLoadingUI", SceneConstant.UIContainer.transform);
             asyncOperation = Application.LoadLevelAsync((int)sceneConstant);
-            Object.Destroy(longLoadingUI);
             yield return asyncOperation;
+            Object.Destroy(longLoadingUI);
             Debuger.Log("LoadScene: " + sceneConstant + " Complete!");
             DestroyChildrenInPageContainer();
             Resources.UnloadUnusedAssets();
