@@ -53,7 +53,7 @@ namespace Game.Main.Ranking
             palyerName.text = rankingInfo.player.Name();
 
             // ランキングの値 = ファン数
-            playerRankingValue.text = NumberFormat.NumberThreeSprite(rankingInfo.total_experience_point);
+            playerRankingValue.text = NumberFormat.NumberThreeSprite(rankingType == RankingDataType.MonthlyRankingData ? rankingInfo.month_experience_point : rankingInfo.total_experience_point);
 
             // ランキグ
             rankingNumValue.text = rankingInfo.rank.ToString();
