@@ -68,12 +68,6 @@ namespace Game.Main.Status
 				changeNameInfo.functionDel = ChangeNameFinished;
 				changeNameInfo.launch = true;
 			}
-
-			string title = "ユーザー名変更完了";
-			string content = "ユーザー名を変更しました";
-			List<ConfirmButton> buttonList = new List<ConfirmButton>();
-			buttonList.Add(new ConfirmButton(ConfirmButtonType.YesBtn, LanguageJP.OK_BTN, null, true, true));
-			PopupDlgController.Popup (title, content, buttonList, false); 
 		}
 
 		public void ChangeNameFinished(bool succeed, object obj)
@@ -85,6 +79,11 @@ namespace Game.Main.Status
 				{
 					refreshData();
 				}
+				string title = "ユーザー名変更完了";
+				string content = "ユーザー名を変更しました";
+				List<ConfirmButton> buttonList = new List<ConfirmButton>();
+				buttonList.Add(new ConfirmButton(ConfirmButtonType.YesBtn, LanguageJP.OK_BTN, null, true, true));
+				PopupDlgController.Popup (title, content, buttonList, false); 
 			}
 			Destroy(this.gameObject);
 		}
