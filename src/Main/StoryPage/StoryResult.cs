@@ -69,8 +69,8 @@ namespace Game.Main.StoryPage{
 
 			currentPlayerCharacterGroup = PlayerDataGetter.GetCurrentPlayerCharacterGroup();
 
-			StartCoroutine (SetData());
 			favorUpPoint = PlayerSenceData.favorUpPoint;
+			StartCoroutine (SetData());
 			upFavorText.text = string.Format (LanguageJP.STORY_FAVOR_UP_TEXT, favorUpPoint);
 		}
 
