@@ -38,6 +38,7 @@ namespace Game.Common.Assetbundle
 			if (null != assetBundle)
 			{
 				assetBundle.Unload(true);
+				AssetBundlePool.ClearAssetBundle(assetBundle.name);
 			}
 		}
 
