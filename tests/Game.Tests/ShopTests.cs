@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Billing;
 using Game.Api.Model.PlayerSignIn;
+using Game.Common.MasterEntities;
 using Game.Common.Language;
 using Game.Main.Battle;
 using Game.Main.Shop;
@@ -65,6 +66,41 @@ namespace Game.Tests
             Assert.Equal("1", Text("Header/ticketNum"));
             Assert.Equal("40", Text("Header/coinNum"));
             Assert.Equal(1, player.player.player_login_info.ticket_num);
+        }
+
+        [Fact]
+        public void J24_ItemsSoldForMoneyShowAndAreBoughtAtTheirMoneyPrice()
+        {
+            PlayerState player = ToShop(p =>
+            {
+                foreach (MItemShop row in host.Server.Master.Info.m_item_shop.Where(s => s.id == 5003 || s.id == 5007 || s.id == 5008))
+                {
+                    row.coin_price = 0;
+                    row.money_price = 100 + row.id % 10;
+                    host.Server.Master.Row("m_item_shop", row.id)["coin_price"] = 0;
+                    host.Server.Master.Row("m_item_shop", row.id)["money_price"] = row.money_price;
+                }
+            });
+            host.Tap("itemBuyBtn");
+            host.Tap("ShopItemDlg/Others_Btn");
+            host.Wait(1);
+            Assert.Equal("103", Thumb("経験値アップ").itemPriceText.text);
+            host.Tap("ShopItemDlg/closeBtn");
+            host.Tap("limitBuyBtn");
+            host.Wait(1);
+            Assert.Equal("108", Thumb("SPドリンク3本セット").itemPriceText.text);
+            host.Tap("LimitedItemBuy/closeBtn");
+            host.Tap("ticketBuyBtn");
+            host.Wait(1);
+            Assert.Equal("107", Thumb("シナリオチケット").itemPriceText.text);
+
+            TapThumb("シナリオチケット");
+            Assert.Equal("107", Text("ShopOthersBuyConfirm/cost"));
+            host.Tap("ShopOthersBuyConfirm/buyConfirmBtn");
+            host.Wait(1);
+            Assert.Equal(1, player.player.player_login_info.ticket_num);
+            Assert.Equal(893, player.player.money);
+            Assert.Equal("50", Text("Header/coinNum"));
         }
 
         [Fact]
@@ -366,10 +402,15 @@ namespace Game.Tests
             return host.Find(path).GetComponent<Text>().text;
         }
 
+        private ItemBuyThumbCommon Thumb(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<ItemBuyThumbCommon>().Single(t => t.itemNameText.text == name);
+        }
+
         // Taps the buy button of the shop's thumb with this name.
         private void TapThumb(string name)
         {
-            ItemBuyThumbCommon thumb = UnityEngine.Object.FindObjectsOfType<ItemBuyThumbCommon>().Single(t => t.itemNameText.text == name);
+            ItemBuyThumbCommon thumb = Thumb(name);
             Assert.True(host.Tap(thumb.transform.parent.name + "/" + thumb.name + "/itemBuyButton"));
         }
 

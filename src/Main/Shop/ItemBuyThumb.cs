@@ -49,7 +49,7 @@ namespace Game.Main.Shop
                 SetCurrencyImage(costImage, unitImage, false);
             }
 
-            itemPriceText.text = NumberFormat.NumberThreeSprite(shopItemBuyInfo.itemShop.coin_price);
+            itemPriceText.text = NumberFormat.NumberThreeSprite(shopItemBuyInfo.itemShop.coin_price > 0 ? shopItemBuyInfo.itemShop.coin_price : shopItemBuyInfo.itemShop.money_price);
             yield return 1;
         }
 
@@ -69,6 +69,7 @@ namespace Game.Main.Shop
             BELShopBuyItemLogic logic = gameObject.AddComponent<BELShopBuyItemLogic>();
             logic.itemShopId = shopItemBuyInfo.id;
             logic.buyNum = count;
+            logic.isPayCoin = shopItemBuyInfo.itemShop.coin_price > 0;
             logic.functionDel = BuyItemFinish;
             logic.launch = true;
             itemBuy.isItemCanBuy = false;

@@ -47,7 +47,7 @@ namespace Game.Main.Shop
 				gameObject.AddComponent<Game.Common.Assetbundle.AssetBundleSpriteSetter>().CreateSprite(AssetBundleName.Common.ToString(), "horo_img", costImage);
 				gameObject.AddComponent<Game.Common.Assetbundle.AssetBundleSpriteSetter>().CreateSprite(AssetBundleName.Common.ToString(), "unit_horo", unit);
 			}
-			itemPriceText.text = shopItemBuyInfo.itemShop.coin_price.NumberThreeSprite();
+			itemPriceText.text = (shopItemBuyInfo.itemShop.coin_price > 0 ? shopItemBuyInfo.itemShop.coin_price : shopItemBuyInfo.itemShop.money_price).NumberThreeSprite();
 		}
 
 		private void ItemBuyClickHandler()
@@ -67,6 +67,7 @@ namespace Game.Main.Shop
 			BELShopBuyItemLogic buyItemLogic = gameObject.AddComponent<BELShopBuyItemLogic>();
 			buyItemLogic.itemShopId = shopItemBuyInfo.id;
 			buyItemLogic.buyNum = count;
+			buyItemLogic.isPayCoin = shopItemBuyInfo.itemShop.coin_price > 0;
 			buyItemLogic.functionDel = BuyItemFinish;
 			buyItemLogic.launch = true;
 

@@ -68,7 +68,7 @@ namespace Game.Main.Shop
 				SetMoneyUnit(unitImage, costUnitImage);
 			}
 
-			oneItemPrice = shopItemBuyInfo.itemShop.coin_price;
+			oneItemPrice = shopItemBuyInfo.itemShop.coin_price > 0 ? shopItemBuyInfo.itemShop.coin_price : shopItemBuyInfo.itemShop.money_price;
 
 			//デフォルト値と回数リミット値を設定
 			int setMaxCount = Constants.BUYABLE_ITEM_MIN_NUM;

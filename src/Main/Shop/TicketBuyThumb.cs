@@ -56,7 +56,7 @@ namespace Game.Main.Shop
 				gameObject.AddComponent<AssetBundleSpriteSetter>().CreateSprite(AssetBundleName.Common.ToString(), "unit_horo", unit);
 			}
 
-			itemPriceText.text = Util.NumberFormat.NumberThreeSprite((int)shopItemBuyInfo.itemShop.coin_price);
+			itemPriceText.text = Util.NumberFormat.NumberThreeSprite(shopItemBuyInfo.itemShop.coin_price > 0 ? shopItemBuyInfo.itemShop.coin_price : shopItemBuyInfo.itemShop.money_price);
 		}
 
 		private void ItemBuyClickHandler()
@@ -77,6 +77,7 @@ namespace Game.Main.Shop
 			BELShopBuyItemLogic bELShopBuyItemLogic = gameObject.AddComponent<BELShopBuyItemLogic>();
 			bELShopBuyItemLogic.itemShopId = shopItemBuyInfo.id;
 			bELShopBuyItemLogic.buyNum = count;
+			bELShopBuyItemLogic.isPayCoin = shopItemBuyInfo.itemShop.coin_price > 0;
 			bELShopBuyItemLogic.functionDel = BuyItemFinish;
 			bELShopBuyItemLogic.launch = true;
 

@@ -80,7 +80,7 @@ namespace Game.Main.StoryPage {
                 this.gameObject.AddComponent<AssetBundleSpriteSetter>().CreateSprite(AssetBundleName.Common.ToString(), "horo_img", coinIcon);
                 this.gameObject.AddComponent<AssetBundleSpriteSetter>().CreateSprite(AssetBundleName.Common.ToString(), "unit_horo", unitIcon);
             }
-            cost.text = NumberFormat.NumberThreeSprite(itemShop.coin_price);
+            cost.text = NumberFormat.NumberThreeSprite(itemShop.coin_price != 0 ? itemShop.coin_price : itemShop.money_price);
 
             if (characterSecretInfo.has_read == 1) {
                 viewBtn.GetComponentInChildren<Text>().text = Common.Language.LanguageJP.STORYPAGE_SECRETDETAIL_VIEWSECRET;
