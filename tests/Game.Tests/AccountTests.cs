@@ -225,6 +225,16 @@ namespace Game.Tests
             Assert.Equal("さくら 山田", Text("Status/userName"));
             Assert.Equal("さくら", player.player.first_name);
             host.Tap("ConfirmDlg/container/YesBtn");
+            foreach (string firstName in new[] { "さくら", "" })
+            {
+                host.Tap("Status/changNameBtn");
+                host.Type("ChangeNameDlg/firstNameInp", firstName);
+                host.Tap("ChangeNameDlg/changeConfirmBtn");
+                host.Wait(1);
+                Assert.NotEqual("ユーザー名を変更しました", host.Find("ConfirmDlg/textField")?.GetComponent<Text>().text);
+                host.Tap("ConfirmDlg/container/YesBtn");
+            }
+            Assert.Equal("さくら", player.player.first_name);
 
             host.Tap("Status/completeSheetBtn");
             host.Wait(1);
@@ -255,6 +265,7 @@ namespace Game.Tests
             ToRanking(p => Character(p, 1).experience_point = 500);
             Assert.Equal(new[] { "花子 山田", "えみ 吉田", "まい 小林", "ゆな 加藤", "りな 山口" }, Names("RankingCurrentMonth"));
             Assert.Null(host.Find("Ranking/prevBtn"));
+            Assert.Equal("400", Text("RankingCurrentMonth/grid/itemBase1/RankingThumb/playerRankingValue"));
 
             host.Tap("RankingCurrentMonth/grid/itemBase1/RankingThumb/avatarContainer");
             Assert.Equal(new[] { "えみ 吉田", "3", "600", "400" }, new[] { "playerName", "characterLevel", "totalExpsValue", "currentFansValue" }.Select(t => Text("RankingFansItemDetail/" + t)));

@@ -187,6 +187,7 @@ namespace Game.Tests
             Assert.Equal(10, Ren().favor_point);
             Assert.Equal("10%", Text("StoryResult/charaFavorValue"));
             Assert.Equal("親密度が10%アップ！", Text("StoryResult/upFavorText"));
+            Assert.Equal("resule_chara02_LARGE_img", host.FindScript<StoryResult>().faceImage.sprite.name);
         }
 
         [Fact]
@@ -248,6 +249,7 @@ namespace Game.Tests
             PointerInput.Tap(thumbs[1].secretImageInfo);
             host.Wait(0.5f);
             Assert.Equal("解放する", Text("SecretDetail_AvatarCleard/viewBtn/Text"));
+            Assert.Equal("500", Text("SecretDetail_AvatarCleard/cost"));
             host.Tap("SecretDetail_AvatarCleard/viewBtn");
             host.Wait(1);
             Assert.Equal(new[] { 1002 }, player.read_secret_list);
